@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class CFX_Demo_RandomDir : MonoBehaviour 
+{
+	public Vector3 min = new Vector3(0,0,0);
+	public Vector3 max = new Vector3(0,360,0);
+	
+	void Start()
+	{	
+		// Each axis is picked independently within its min..max range; the defaults turn only
+		// around Y.
+		transform.eulerAngles = new Vector3(Random.Range(min.x,max.x),Random.Range(min.y,max.y),Random.Range(min.z,max.z));
+	}
+}

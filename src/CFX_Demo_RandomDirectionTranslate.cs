@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class CFX_Demo_RandomDirectionTranslate : MonoBehaviour {
+	
+	public float speed = 30.0f;
+	public Vector3 baseDir = Vector3.zero;
+	public Vector3 axis = Vector3.forward;
+	public bool gravity = false;
+	
+	private Vector3 dir;
+	
+	void Start()
+	{
+		dir = new Vector3(Random.Range(0.0f,360.0f),Random.Range(0.0f,360.0f),Random.Range(0.0f,360.0f)).normalized;
+		// Scaling by axis zeroes the components not wanted (the default keeps only Z), then
+		// baseDir offsets the result.
+		dir.Scale(axis);
+		dir += baseDir;
+	}
+	
+	void Update()
+	{
+		transform.Translate(dir * speed * Time.deltaTime);
+		if(gravity)
+			transform.Translate(Physics.gravity * Time.deltaTime);
+	}
+}

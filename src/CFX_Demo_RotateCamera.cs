@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class CFX_Demo_RotateCamera : MonoBehaviour {
+	/// <summary>
+	/// Static, so one flag pauses every rotating camera at once.
+	/// </summary>
+	public static bool rotating = true;
+	public float speed = 30.0f;
+	public Transform rotationCenter;
+	
+	void Update () {
+		if (rotating)
+			transform.RotateAround(rotationCenter.position, Vector3.up, speed * Time.deltaTime);
+	}
+}

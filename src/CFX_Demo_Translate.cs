@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class CFX_Demo_Translate : MonoBehaviour {
+	public float speed = 30.0f;
+	public Vector3 rotation = Vector3.forward;
+	public Vector3 axis = Vector3.forward;
+	public bool gravity = false;
+	
+	private Vector3 dir;
+	
+	void Start()
+	{	
+		dir = new Vector3(Random.Range(0.0f,360.0f),Random.Range(0.0f,360.0f),Random.Range(0.0f,360.0f));
+		dir.Scale(rotation);
+		transform.localEulerAngles = dir;
+	}
+	
+	void Update()
+	{
+		// Moves along a local axis, so the random start rotation picks the travel direction.
+		transform.Translate(axis * speed * Time.deltaTime,Space.Self);
+	}
+}
