@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using BoomBomb = BB2.BoomBomb;
 
 public class Based : MonoBehaviour
 {

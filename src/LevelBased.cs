@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using PresageStudio;
+using BoomBomb = BB2.BoomBomb;
 
 public class LevelBased : MonoBehaviour
 {
@@ -185,7 +186,7 @@ public class LevelBased : MonoBehaviour
         {
             levelPrefab = SpawnLevel(AsyncArrays.async.revolutionLearn, AsyncArrays.async.revolution, "LevelPrefabs/blocksbuster levels/");
         }
-        else if (GameController.gameController.version == Vers.old)
+        else if (GameController.gameController.version == Vers.oldBase)
         {
             levelPrefab = SpawnLevel(AsyncArrays.async.oldLearn, AsyncArrays.async.oldBase, "LevelPrefabs/blocksbuster levelsOld/");
         }
@@ -198,7 +199,7 @@ public class LevelBased : MonoBehaviour
         // Big levels drop all DetectCollision objects except coins as soon as the level loads.
         if (li.bigLevel)
         {
-            foreach (var d in FindObjectsOfType<DetectCollision>())
+            foreach (var d in FindObjectsOfType<ZALRODEX_DetectCollision>())
             {
                 if (d.gameObject.tag != "coin")
                 {
@@ -289,7 +290,7 @@ public class LevelBased : MonoBehaviour
 
         if ((PlayerPrefs.GetInt("v") == 0 || GameController.gameController.version == Vers.android) )
         {
-            DetectCollision[] allDC = FindObjectsOfType<DetectCollision>();
+            ZALRODEX_DetectCollision[] allDC = FindObjectsOfType<ZALRODEX_DetectCollision>();
 
             for (int i = 0; i < allDC.Length; i++)
             {
@@ -766,7 +767,7 @@ public class LevelBased : MonoBehaviour
                         levelPrefab = Instantiate(Resources.Load("LevelPrefabs/blocksbuster levels/" + AsyncArrays.async.revolution[level+1]) as GameObject);
                     }
                 }
-                else if (GameController.gameController.version == Vers.old)
+                else if (GameController.gameController.version == Vers.oldBase)
                 {
                     studyCount = AsyncArrays.async.oldLearn.Length;
                     levels = AsyncArrays.async.oldBase.Length - 1;

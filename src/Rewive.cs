@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using BoomBomb = BB2.BoomBomb;
 
 /// <summary>
 /// Revive window with a six-second timeout, offering a paid revive or a rewarded ad.

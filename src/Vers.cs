@@ -14,5 +14,6 @@ public enum Vers
     zentetraTransition,
     ochoDefault,
     android,
-    revolution
+    revolution,
+    newVers
 }

@@ -7,13 +7,14 @@ namespace BB2 {
     /// </summary>
     public class DetonatorControl : MonoBehaviour {
 
-        private GameObject dotsPar;
         public LevelInfo li;
         public Transform[] points;
         public int pointIndex = 1;
         public Rigidbody rb;
         private Vector3 direction;
         private Vector3 directionCurr;
+        protected virtual bool Running => Admins.ads.detonatorRun;
+
         void Start() {
             
         }
@@ -21,12 +22,13 @@ namespace BB2 {
         /// Must run after li is assigned; LevelBased sets li and then calls this when the level has
         /// a detonator.
         /// </summary>
-        public void GetPoints() {
-            dotsPar = li.pointsParent;
+        public void GetPoints() => GetPoints(li.pointsParent, li.rb);
+
+        protected void GetPoints(GameObject dotsPar, Rigidbody body) {
             // GetComponentsInChildren includes the parent's own transform at index 0, so waypoints
             // start at index 1.
             points = dotsPar.transform.GetComponentsInChildren<Transform>();
-            rb = li.rb;
+            rb = body;
             
             direction = points[pointIndex].transform.position - rb.transform.position;
             direction = direction / (direction).magnitude;
@@ -36,7 +38,7 @@ namespace BB2 {
 
         // Update is called once per frame
         void Update() {
-            if(rb != null && Admins.ads.detonatorRun) {
+            if(rb != null && Running) {
                 // Direction to the current waypoint is recomputed every frame because the body
                 // moves.
                 direction = points[pointIndex].transform.position - rb.transform.position;
@@ -58,7 +60,7 @@ namespace BB2 {
             }
         }
         private void FixedUpdate() {
-            if (rb != null&&Admins.ads.detonatorRun) {
+            if (rb != null&&Running) {
                 // Force is applied in FixedUpdate so it stays in step with the physics step.
                 rb.AddForce(directionCurr * 100);
                 if(rb.velocity.magnitude > 1) {
