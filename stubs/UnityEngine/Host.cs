@@ -312,7 +312,6 @@ namespace UnityEngine
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
             var g = new GameObject(true) { name = src.name, tag = src.tag, layer = src.layer };
-            if (!src.activeSelf) g.SetActive(false);
             map[src] = g;
             foreach (var c in src.components.Where(Object.Alive))
             {
@@ -321,6 +320,7 @@ namespace UnityEngine
                 if (copy is Transform t) g.AttachTransform(t); else g.components.Add(copy);
                 map[c] = copy;
             }
+            if (!src.activeSelf) g.SetActive(false);
             foreach (var child in src.transform.children)
             {
                 var cg = CopyTree(child.gameObject, map);

@@ -18,7 +18,7 @@ namespace UnityEngine
         public static bool operator ==(Object a, Object b) => Alive(a) || Alive(b) ? ReferenceEquals(a, b) : true;
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => Alive(o);
-        public override bool Equals(object o) => o is Object u ? this == u : o == null && !Alive(this);
+        public override bool Equals(object o) => o == null ? !Alive(this) : ReferenceEquals(this, o);
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().Name + ")";
 

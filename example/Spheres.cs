@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void RegisterSpheresLevels() { }
+    static void Spheres() { NewCanvas(); }
+}

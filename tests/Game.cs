@@ -1,0 +1,29 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game's scenes as the player meets them, on a clean engine.</summary>
+public static class Game
+{
+    /// <summary>A clean engine with the example's scenes; prefs are set before the scene loads.</summary>
+    public static void Load(int scene, int? v = null, params (string key, int value)[] prefs)
+    {
+        Host.Reset();
+        VoodooSauce.VideoAvailable = true; VoodooSauce.GdprApplies = false; VoodooSauce.AbTests = new string[0];
+        VoodooSauce.SetPlayerCohort(null); VoodooSauce.InterstitialConditions = null;
+        LevelBased.level = 0;
+        Scenes.Register();
+        if (v.HasValue) PlayerPrefs.SetInt("v", v.Value);
+        foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
+        if (scene == 1 && PlayerPrefs.HasKey("level")) LevelBased.level = PlayerPrefs.GetInt("level");
+        Host.LoadScene(scene);
+        Host.Frames(2);
+    }
+
+    public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
+    public static GameObject Named(string name) => GameObject.Find(name);
+    public static GameObject[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag);
+    public static bool Logged(string text) => Host.Log.Any(l => l.Contains(text));
+}
