@@ -24,7 +24,7 @@ public static partial class Scenes
         Host.RegisterScene(3, "Maps", Maps);
         foreach (var folder in LevelFolders)
             foreach (var name in Learn.Concat(Levels))
-                Host.RegisterResource(folder + name, LevelPrefab(name, name == "Level2"));
+                Host.RegisterResource(folder + name, Host.Prefab(() => LevelPrefab(name, name == "Level2")));
         RegisterSpheresLevels();
     }
 

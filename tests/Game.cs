@@ -22,6 +22,9 @@ public static class Game
         Host.Frames(2);
     }
 
+    /// <summary>Fails with the first error the engine logged, if any.</summary>
+    public static void NoErrors() { if (Host.Errors.Count > 0) Assert.Fail(Host.Errors[0]); }
+
     public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
     public static GameObject Named(string name) => GameObject.Find(name);
     public static GameObject[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag);

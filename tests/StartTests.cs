@@ -14,7 +14,7 @@ public class StartTests
         Assert.Equal(2, PlayerPrefs.GetInt("v"));
         Assert.True(Game.Named("Admins.startUI").activeSelf);
         Assert.Equal("0", Game.Named("Crystals").GetComponent<UnityEngine.UI.Text>().text);
-        Assert.Empty(Host.Errors);
+        Game.NoErrors();
     }
 
     [Theory]
@@ -25,6 +25,18 @@ public class StartTests
         Host.Run(1);
         Assert.NotNull(Game.Find<LevelInfo>());
         Assert.Equal(3, Game.Find<LevelInfo>().GetComponentsInChildren<Transform>(true).Count(t => t.tag == "Player"));
-        Assert.Empty(Host.Errors);
+        Game.NoErrors();
+    }
+}
+
+public class SpheresSceneTests
+{
+    [Fact]
+    public void Scene2LoadsTheSavedLevel()
+    {
+        Game.Load(2, 3);
+        Host.Run(1);
+        Assert.NotNull(Game.Find<ZALRODEX_Level>());
+        Game.NoErrors();
     }
 }

@@ -46,7 +46,14 @@ namespace UnityEngine
         public static float FrameTime = 1f / 60f;
 
         public static void RegisterScene(int buildIndex, string name, Action build) => scenes[buildIndex] = (name, build);
-        public static void RegisterResource(string path, Object asset) { MakeAsset(asset); resources[path] = asset; }
+        public static void RegisterResource(string path, Object asset) => resources[path] = MakeAsset(asset);
+
+        /// <summary>Builds a prefab: no lifecycle calls while it is built, then out of the scene (as MakeAsset).</summary>
+        public static T Prefab<T>(Func<T> build) where T : Object
+        {
+            bool was = building; building = true;
+            try { return MakeAsset(build()); } finally { building = was; }
+        }
 
         /// <summary>Takes an object (a prefab) out of the scene: it gets no lifecycle calls and no Find* finds it.</summary>
         public static T MakeAsset<T>(T asset) where T : Object

@@ -86,11 +86,24 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type);
             c.owner = this;
+            if (c is MonoBehaviour) Serialized(c);
             components.Add(c);
             Host.ComponentAdded(c);
             return c;
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        /// <summary>As the engine's serializer leaves them: a script's serialized lists and arrays are empty, never null.</summary>
+        static void Serialized(Component c)
+        {
+            for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (f.GetValue(c) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                    {
+                        if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                        else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                    }
+        }
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && Alive(c));
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
