@@ -147,6 +147,8 @@ public static partial class Scenes
     static void Maps()
     {
         var admins = MainObjects(out _, out _);
+        admins.loadImg = Add<Image>("LoadBar", Blank.Canvas);
+        admins.loadImg.fillAmount = 0;
         Blank.Fill(admins);
         var roomMain = Add<RoomSMain>("RoomSMain");
         Blank.Fill(roomMain);
