@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     public static readonly string[] Learn = { "Learn1", "Learn2" };
-    public static readonly string[] Levels = { "Level1", "Level2", "Level3" };
+    public static readonly string[] Levels = Enumerable.Range(1, 9).Select(i => "Level" + i).ToArray();
     /// <summary>The Resources folders LevelBased loads each version's levels from.</summary>
     public static readonly string[] LevelFolders = { "LevelPrefabs/android/", "LevelPrefabs/LevelsLabirinth/", "LevelPrefabs/LevelsBB2/learnLevel/",
         "LevelPrefabs/LevelsBB2/", "LevelPrefabs/blocksbuster levels/", "LevelPrefabs/blocksbuster levelsOld/" };
@@ -111,6 +111,8 @@ public static partial class Scenes
         admins.thirdPage = Go("Page3", pages.transform).transform;
         admins.blocksMaterial = new[] { Mat("block0"), Mat("block1"), Mat("block2") };
         admins.asource = admins.gameObject.AddComponent<AudioSource>();
+        admins.canvas = Blank.Canvas.gameObject;
+        admins.plusScore = Host.MakeAsset(Go("PlusScore"));
 
         ads = Add<AdsManager>("AdsManager");
         Go("BUYNOADS", Blank.Canvas);

@@ -25,6 +25,12 @@ public static class Game
     /// <summary>Fails with the first error the engine logged, if any.</summary>
     public static void NoErrors() { if (Host.Errors.Count > 0) Assert.Fail(Host.Errors[0]); }
 
+    /// <summary>Reports a contact as the engine's physics would: message sent to the trigger's object.</summary>
+    public static void Contact(GameObject trigger, string message, GameObject other) => trigger.SendMessage(message, other.GetComponent<Collider>());
+    public static GameObject Hole => Named("Hole");
+    public static GameObject[] Blocks => Find<LevelInfo>().GetComponentsInChildren<Transform>(true).Where(t => t.tag == "Player").Select(t => t.gameObject).ToArray();
+    public static GameObject InLevel(string name) => Find<LevelInfo>().transform.Cast<Transform>().First(t => t.name == name).gameObject;
+
     public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
     public static GameObject Named(string name) => GameObject.Find(name);
     public static GameObject[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag);
