@@ -58,7 +58,7 @@ public static partial class Scenes
         {
             var block = Body<BoxCollider>("Block" + i, root.transform, "Player", "Cube", new Vector3(i - 1, 0.5f, 2));
             block.gameObject.AddComponent<ZALRODEX_DetectCollision>();
-            Go("change", block.transform);
+            Go("change", block.transform, "change").AddComponent<BoxCollider>();
         }
         Body<BoxCollider>("Coin", root.transform, "coin", "Coin", new Vector3(0, 0.5f, 4));
         var bomb = Body<SphereCollider>("Bomb", root.transform, "Bomb", "1", new Vector3(2, 0.5f, 3)).gameObject;
