@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// bb2-only level exit: gates open, the hole is centred on x then driven to a fixed end point, the
+/// Level exit of the zentetraTransition version: gates open, the hole is centred on x then driven to a fixed end point, the
 /// camera follows, then the next level loads.
 /// </summary>
 public class ZentetraTransition : MonoBehaviour
@@ -38,7 +38,7 @@ public class ZentetraTransition : MonoBehaviour
 
     private void Start()
     {
-        if (GameController.gameController.version == Vers.bb2)
+        if (GameController.gameController.version == Vers.zentetraTransition)
         {
             plane2.SetActive(false);
             thisVersion = true;

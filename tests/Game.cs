@@ -8,13 +8,17 @@ using Xunit;
 public static class Game
 {
     /// <summary>A clean engine with the example's scenes; prefs are set before the scene loads.</summary>
-    public static void Load(int scene, int? v = null, params (string key, int value)[] prefs)
+    public static void Load(int scene, int? v = null, params (string key, int value)[] prefs) => Load(scene, v, null, prefs);
+
+    /// <summary>As Load, with setup run after the scenes and prefabs are registered, before the scene loads.</summary>
+    public static void Load(int scene, int? v, System.Action setup, params (string key, int value)[] prefs)
     {
         Host.Reset();
         VoodooSauce.VideoAvailable = true; VoodooSauce.GdprApplies = false; VoodooSauce.AbTests = new string[0];
         VoodooSauce.SetPlayerCohort(null); VoodooSauce.InterstitialConditions = null;
         LevelBased.level = 0;
         Scenes.Register();
+        setup?.Invoke();
         if (v.HasValue) PlayerPrefs.SetInt("v", v.Value);
         foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
         if (scene == 1 && PlayerPrefs.HasKey("level")) LevelBased.level = PlayerPrefs.GetInt("level");
