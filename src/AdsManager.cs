@@ -223,8 +223,7 @@ public class AdsManager : MonoBehaviour, IPurchaseDelegate
         isPurch = false;
         // hole and cashId stay set from the last purchase; a reply for a different product does
         // not match the hole branch.
-        hole = "com.lantavik.blocksbuster.allholes";
-        VoodooSauce.Purchase(hole);
+        VoodooSauce.Purchase("com.lantavik.blocksbuster.allholes");
     }
 
     public void BuyDiamonds(int id)
