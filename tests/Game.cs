@@ -32,8 +32,9 @@ public static class Game
     /// <summary>Reports a contact as the engine's physics would: message sent to the trigger's object.</summary>
     public static void Contact(GameObject trigger, string message, GameObject other) => trigger.SendMessage(message, other.GetComponent<Collider>());
     public static GameObject Hole => Named("Hole");
-    public static GameObject[] Blocks => Find<LevelInfo>().GetComponentsInChildren<Transform>(true).Where(t => t.tag == "Player").Select(t => t.gameObject).ToArray();
-    public static GameObject InLevel(string name) => Find<LevelInfo>().transform.Cast<Transform>().First(t => t.name == name).gameObject;
+    static Transform LevelRoot => Find<LevelInfo>()?.transform ?? Find<BB2.LevelInfo>().transform;
+    public static GameObject[] Blocks => LevelRoot.GetComponentsInChildren<Transform>(true).Where(t => t.tag == "Player").Select(t => t.gameObject).ToArray();
+    public static GameObject InLevel(string name) => LevelRoot.Cast<Transform>().First(t => t.name == name).gameObject;
 
     public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
     public static GameObject Named(string name) => GameObject.Find(name);
