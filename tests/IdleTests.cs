@@ -138,7 +138,7 @@ public class IdleTests
         Assert.Single(Game.Tagged("Bomb"));
         Admin.stopGame = true;
         int blocks = Game.Tagged("Player").Length;
-        Host.Run(6);
+        Host.Run(8);
         Assert.Equal(blocks, Game.Tagged("Player").Length);
         Assert.Empty(Object.FindObjectsOfType<IdelRedZOne>());
         int before = Game.Tagged("Bomb").Length;
