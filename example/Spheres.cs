@@ -80,6 +80,8 @@ public static partial class Scenes
         game.panels[1].SetActive(false); game.panels[2].SetActive(false);
         foreach (var p in game.additionalPanels) p.SetActive(false);
         game.materialDestroy = Mat("destroy");
+        game.materialDestroy.SetColor("_ColorMain", Color.red);
+        game.gameState = GameState.Menu;
         Blank.Fill(game);
 
         var canvas = Blank.Canvas.gameObject.AddComponent<ZALRODEX_Canvas>();
