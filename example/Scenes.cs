@@ -217,7 +217,6 @@ public static partial class Scenes
         hole.crystalsTxt = admins.crystalsText;
         hole.crystalsTxt.gameObject.AddComponent<Animator>();
         hole.ps = (ParticleSystem)Blank.Make(typeof(ParticleSystem), "BlockParticles");
-        hole.ps.gameObject.AddComponent<CFX_AutoDestructShuriken>();
         hole.pslittle = hole.ps;
         Go("BonusLevel", Blank.Canvas, "bonusLevel").AddComponent<Animation>();
         Go("SkinParent", world.transform, "SkinParent"); Go("SkinParent2", world.transform, "SkinParent2");
