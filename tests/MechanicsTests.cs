@@ -17,7 +17,7 @@ public class MechanicsTests
         var rb = block.GetComponent<Rigidbody>();
         rb.velocity = Vector3.zero;
         Game.Contact(magnet.gameObject, "OnTriggerStay", block);
-        Vector3 toPoint = (magnet.transform.position + Vector3.down * 0.5f - block.transform.position).normalized;
+        Vector3 toPoint = (magnet.transform.position + Vector3.up * -0.5f - block.transform.position).normalized;
         Assert.Equal(70 * Time.fixedDeltaTime, Vector3.Dot(rb.velocity, toPoint), 3);
 
         var normal = magnet.transform.localScale;

@@ -282,12 +282,6 @@ namespace UnityEngine
             c.Done = true; coroutines.Remove(c);
         }
 
-        internal static IEnumerator Later(MonoBehaviour mb, string method, float delay, float repeat)
-        {
-            yield return new WaitForSeconds(delay);
-            do { Invoke(mb, method, null); if (repeat >= 0) yield return new WaitForSeconds(repeat); } while (repeat >= 0);
-        }
-
         // ---- Instantiate ----
         internal static Object Clone(Object original, Transform parent, bool worldStays, (Vector3 pos, Quaternion rot)? at)
         {

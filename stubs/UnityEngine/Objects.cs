@@ -24,7 +24,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Destroy(obj, 0);
         public static void Destroy(Object obj, float t) { if (Alive(obj)) Host.QueueDestroy(obj, Time.time + t); }
-        public static void DontDestroyOnLoad(Object obj) { }
 
         public static Object Instantiate(Object original) => Host.Clone(original, null, false, null);
         public static Object Instantiate(Object original, Transform parent) => Host.Clone(original, parent, false, null);
@@ -63,7 +62,6 @@ namespace UnityEngine
             AttachTransform(new Transform());
             Host.Register(this);
         }
-        public GameObject(string name, params Type[] types) : this(name) { foreach (var t in types) AddComponent(t); }
         internal GameObject(bool unregistered) { }
 
         internal void AttachTransform(Transform t) { t.owner = this; components.Insert(0, t); }
@@ -172,9 +170,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(c => c.Root == routine);
         public void StopCoroutine(string methodName) => Host.StopCoroutines(c => c.Owner == this && c.Method == methodName);
         public void StopAllCoroutines() => Host.StopCoroutines(c => c.Owner == this);
-        public void Invoke(string methodName, float time) => StartCoroutine(Host.Later(this, methodName, time, -1));
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => StartCoroutine(Host.Later(this, methodName, time, repeatRate));
-        public static void print(object message) => Debug.Log(message);
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
