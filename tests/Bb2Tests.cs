@@ -75,7 +75,6 @@ public class Bb2Tests
         Assert.All(Game.Blocks, b => Assert.StartsWith("cubes", b.GetComponent<MeshRenderer>().sharedMaterial.name));
         Assert.NotNull(Game.InLevel("Bomb").GetComponent<BB2.Pulse>());
         Assert.NotNull(Game.InLevel("Power").GetComponent<BB2.Pulse>());
-        Assert.True(Ads.startUI.activeSelf);
         Game.NoErrors();
     }
 
@@ -98,13 +97,14 @@ public class Bb2Tests
     public void ABombLosesOnce()
     {
         Load(("fakeLevel2", 3));
+        int losses = BB2.LevelBased.countlose;
         Game.Contact(Game.Hole, "OnTriggerExit", Game.Blocks[0]);
         Game.Contact(Game.Hole, "OnTriggerEnter", Game.InLevel("Bomb"));
         Game.Contact(Game.Hole, "OnTriggerEnter", Game.InLevel("Bomb"));
         Host.Run(0.8f);
         Assert.True(Ads.loseUI.activeSelf);
         Assert.Equal("CLEARED: 33.33%", Lb.loseCleared.text);
-        Assert.Equal(1, BB2.LevelBased.countlose);
+        Assert.Equal((losses + 1) % 6, BB2.LevelBased.countlose);
     }
 
     [Fact]

@@ -26,7 +26,7 @@ public class PlayTests
         Game.Contact(Game.Hole, "OnTriggerExit", blocks[1]);
         Assert.Equal("20", Level.currentScore.text);
         Assert.False(blocks[0].activeSelf);
-        Assert.Single(Object.FindObjectsOfType<Transform>().Where(t => t.name == "PlusScore(Clone)"));
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "PlusScore(Clone)");
         Host.Frames(2);
         Assert.Equal("66%", Game.Find<ZALRODEX_ManagerNEW>().textProcent.text);
         Assert.True(Game.Find<PanelUI>().sl.fillAmount > 0.05f);

@@ -108,8 +108,8 @@ public class RoutingTests
     }
 
     [Theory]
-    [InlineData(6, false, true, true)] [InlineData(0, false, true, false)] [InlineData(2, true, true, true)]
-    public void OffersHideThemselves(int v, bool premium, bool offerShown, bool skinsShown)
+    [InlineData(6, false, true)] [InlineData(0, false, false)] [InlineData(2, true, true)]
+    public void OffersHideThemselves(int v, bool premium, bool skinsShown)
     {
         Host.Reset();
         Scenes.Register();

@@ -60,7 +60,6 @@ namespace UnityEngine
         public bool enabled = true, isTrigger;
         internal virtual Vector3 Size => Vector3.one;
         public Vector3 center;
-        public Rigidbody attachedRigidbody => GetComponent<Rigidbody>();
         internal (Vector3 min, Vector3 max) Bounds()
         {
             Vector3 c = transform.TransformPoint(center), h = Vector3.Scale(transform.lossyScale, Size) / 2;
@@ -70,8 +69,6 @@ namespace UnityEngine
     }
     public class BoxCollider : Collider { public Vector3 size = Vector3.one; internal override Vector3 Size => size; }
     public class SphereCollider : Collider { public float radius = 0.5f; internal override Vector3 Size => Vector3.one * radius * 2; }
-    public class MeshCollider : Collider { }
-    public class CapsuleCollider : Collider { }
 
     public class Collision
     {
@@ -79,8 +76,6 @@ namespace UnityEngine
         public Collision(Collider other) { collider = other; }
         public Collider collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public struct RaycastHit
@@ -88,7 +83,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform => collider.transform;
     }
 
     public static class Physics
