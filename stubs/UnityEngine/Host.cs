@@ -13,8 +13,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour Owner;
-        internal IEnumerator Root;
-        internal string Method;
         internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
         internal object Waiting;
         internal float WakeTime;
@@ -231,7 +229,7 @@ namespace UnityEngine
         /// <summary>Calls a message on a script as the engine does; one that returns IEnumerator runs as a coroutine.</summary>
         internal static void Invoke(MonoBehaviour mb, string name, object arg)
         {
-            if (Call(mb, name, arg) is IEnumerator routine) StartCoroutine(mb, routine).Method = name;
+            if (Call(mb, name, arg) is IEnumerator routine) StartCoroutine(mb, routine);
         }
 
         internal static void Exception(Exception e)
@@ -243,7 +241,7 @@ namespace UnityEngine
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { Owner = owner, Root = routine };
+            var c = new Coroutine { Owner = owner };
             if (routine == null) { c.Done = true; return c; }
             c.Stack.Push(routine);
             coroutines.Add(c);

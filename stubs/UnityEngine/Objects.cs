@@ -107,7 +107,6 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public T[] GetComponents<T>() => components.Where(c => c is T && Alive(c)).Cast<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) =>
             transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
@@ -167,8 +166,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName) => Host.StartCoroutine(this, (IEnumerator)Host.Call(this, methodName, null));
         public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(c => c.Root == routine);
-        public void StopCoroutine(string methodName) => Host.StopCoroutines(c => c.Owner == this && c.Method == methodName);
         public void StopAllCoroutines() => Host.StopCoroutines(c => c.Owner == this);
     }
 
