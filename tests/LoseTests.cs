@@ -74,13 +74,20 @@ public class LoseTests
         Assert.Empty(Game.Tagged("Bomb"));
     }
 
-    [Fact]
-    public void ClosedVersionCountsBlocksEnteringAndABombThrowsThemOut()
+    /// <summary>Scene 1 switched to the closed version; its ObjectsCtrl restarted to read it.</summary>
+    static GameObject ClosedHole()
     {
         Game.Load(1, 12, ("fakeLevel2", 3));
         GameController.gameController.version = Vers.bb1Closed;
         var inside = Game.Named("HoleInside");
         inside.SendMessage("Start");
+        return inside;
+    }
+
+    [Fact]
+    public void ClosedVersionCountsBlocksEnteringAndABombThrowsThemOut()
+    {
+        var inside = ClosedHole();
         var blocks = Game.Blocks;
         Game.Contact(inside, "OnTriggerEnter", blocks[0].transform.GetChild(0).gameObject);
         Assert.Equal("PlayerInside", blocks[0].tag);
@@ -103,10 +110,7 @@ public class LoseTests
     [Fact]
     public void ClosedVersionWinsWhenNoBlockIsLeft()
     {
-        Game.Load(1, 12, ("fakeLevel2", 3));
-        GameController.gameController.version = Vers.bb1Closed;
-        var inside = Game.Named("HoleInside");
-        inside.SendMessage("Start");
+        var inside = ClosedHole();
         foreach (var b in Game.Blocks) Game.Contact(inside, "OnTriggerEnter", b.transform.GetChild(0).gameObject);
         Assert.True(Admins.ads.win);
     }
