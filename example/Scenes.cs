@@ -24,7 +24,7 @@ public static partial class Scenes
         Host.RegisterScene(3, "Maps", Maps);
         foreach (var folder in LevelFolders)
             foreach (var name in Learn.Concat(Levels))
-                Host.RegisterResource(folder + name, Host.Prefab(() => LevelPrefab(name, name == "Level2")));
+                Host.RegisterResource(folder + name, Host.Prefab(() => Mechanics(LevelPrefab(name, name == "Level2"))));
         RegisterSpheresLevels();
     }
 
@@ -57,10 +57,9 @@ public static partial class Scenes
         for (int i = 0; i < 3; i++)
         {
             var block = Body<BoxCollider>("Block" + i, root.transform, "Player", "Cube", new Vector3(i - 1, 0.5f, 2));
-            block.gameObject.AddComponent<ZALRODEX_DetectCollision>();
             Go("change", block.transform, "change").AddComponent<BoxCollider>();
         }
-        Body<BoxCollider>("Coin", root.transform, "coin", "Coin", new Vector3(0, 0.5f, 4));
+        Body<BoxCollider>("Coin", root.transform, "coin", "Coin", new Vector3(0, 0.5f, 4)).gameObject.AddComponent<ZALRODEX_DetectCollision>();
         var bomb = Body<SphereCollider>("Bomb", root.transform, "Bomb", "1", new Vector3(2, 0.5f, 3)).gameObject;
         var blast = Add<BB2.BoomBomb>("BoomBomb", bomb.transform);
         blast.gameObject.AddComponent<SphereCollider>().isTrigger = true;
@@ -76,6 +75,65 @@ public static partial class Scenes
             var look = Go("Lightning", p.transform);
             look.AddComponent<MeshRenderer>().material = Mat("power");
             look.AddComponent<MeshFilter>().mesh = new Mesh { name = "Lightning" };
+        }
+        return root;
+    }
+
+    /// <summary>
+    /// The level mechanics, each on one of the nine levels: a key (Level1); a detonator and a Based
+    /// group that the power pickup sets off (Level2); a fan (Level3); rotators (Level4); the wheel of
+    /// fortune and a mover (Level5); a bonus level with an explosion (Level6); ParentNULL and a
+    /// Scaller piece (Level8).
+    /// </summary>
+    static GameObject Mechanics(GameObject root)
+    {
+        var li = root.GetComponent<LevelInfo>();
+        var bomb = root.GetComponentInChildren<BB2.BoomBomb>();
+        switch (root.name)
+        {
+            case "Level1":
+                Go("Key", root.transform, "key").AddComponent<BoxCollider>();
+                break;
+            case "Level2":
+                li.detonate = Detonator.yes;
+                li.rb = Add<Rigidbody>("Detonator", root.transform);
+                li.rb.useGravity = false;
+                li.pointsParent = Go("Points", root.transform);
+                li.pointsParent.AddComponent<DetonatorControl>();
+                Go("P1", li.pointsParent.transform).transform.position = new Vector3(5, 0, 0);
+                Go("P2", li.pointsParent.transform).transform.position = new Vector3(5, 0, 5);
+                var based = Add<Based>("Based", root.transform);
+                based.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+                based.bombs.Add(bomb);
+                based.ps = Host.MakeAsset(Go("BasedParticles")).AddComponent<ParticleSystem>();
+                based.ps.gameObject.AddComponent<ParticleSystemRenderer>();
+                break;
+            case "Level3":
+                var fan = Add<FanSystem>("Fan", root.transform);
+                fan.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+                fan.lopasti = Go("Blades", fan.transform).transform;
+                break;
+            case "Level4":
+                var rotator = Go("Rotator", root.transform);
+                rotator.AddComponent<Rigidbody>().isKinematic = true;
+                rotator.AddComponent<Rotator>();
+                Add<HolesRotator>("HolesRotator", root.transform);
+                break;
+            case "Level5":
+                li.wheelOfFortune = true;
+                var mover = Add<ZALRODEX_Move>("Mover", root.transform);
+                mover.onMove = true;
+                mover.points = new[] { Go("MoverStart", root.transform).transform, Go("MoverEnd", root.transform).transform };
+                mover.points[1].localPosition = new Vector3(0, 0, 10);
+                break;
+            case "Level6":
+                li.bonus = true;
+                Add<ExplosionBoom>("Boom", root.transform).gameObject.AddComponent<SphereCollider>().isTrigger = true;
+                break;
+            case "Level8":
+                Add<ZALRODEX_ParentNULL>("ParentNULL", root.transform);
+                Add<Scaller>("Shrink", Go("Piece", root.transform).transform);
+                break;
         }
         return root;
     }
@@ -97,7 +155,8 @@ public static partial class Scenes
         var gc = Add<GameController>("GameController");
         var cam = Go("Main Camera");
         cam.transform.position = new Vector3(0, 15, -12);
-        cam.AddComponent<Camera>(); cam.AddComponent<Animator>(); cam.AddComponent<CameraShaker>();
+        cam.AddComponent<Camera>(); cam.AddComponent<CameraShaker>(); cam.AddComponent<SubAdmins>();
+        cam.AddComponent<Animator>().Clips["play"] = (1, nameof(SubAdmins.Reload));
         gc.camera = cam;
         gc.bb1 = Go("bb1"); gc.bb2 = Go("bb2");
         Blank.Fill(gc);
@@ -203,6 +262,7 @@ public static partial class Scenes
         Go("Pipe2", null, "pipeMR2").AddComponent<MeshRenderer>();
         Blank.Fill(rooms);
 
+        var cam = Object.FindObjectOfType<CameraShaker>().transform;
         var world = Go("World");
         var hole = Add<LevelBased>("Hole", world.transform);
         hole.gameObject.AddComponent<BoxCollider>().isTrigger = true;
@@ -219,7 +279,9 @@ public static partial class Scenes
         hole.ps = (ParticleSystem)Blank.Make(typeof(ParticleSystem), "BlockParticles");
         hole.pslittle = hole.ps;
         Go("BonusLevel", Blank.Canvas, "bonusLevel").AddComponent<Animation>();
-        Go("SkinParent", world.transform, "SkinParent"); Go("SkinParent2", world.transform, "SkinParent2");
+        shop.parent = Go("SkinParent", world.transform, "SkinParent").transform;
+        shop.parent2 = Go("SkinParent2", world.transform, "SkinParent2").transform;
+        hole.camAnimator = cam.GetComponent<Animator>();
         Blank.Fill(hole);
 
         var magnet = Add<Magnite>("Magnet", hole.transform);
@@ -245,6 +307,7 @@ public static partial class Scenes
         var control = Add<Control>("HoleShape", hole.transform);
         control.shapes = System.Enum.GetNames(typeof(HoleType)).Select(n => Go(n, control.transform)).ToArray();
         var fortune = Add<Fortune>("Fortune", Blank.Canvas);
+        fortune.spinBBtn = Go("Spin", fortune.transform);
         Blank.Fill(fortune);
         admins.fortune = fortune.gameObject;
         fortune.gameObject.SetActive(false);
@@ -254,7 +317,7 @@ public static partial class Scenes
         var upgradeMain = Add<UpgradeMain>("UpgradeMain");
         upgradeMain.hole = upgrade.hole; upgradeMain.hole2 = upgrade.hole2;
         var transition = Add<ZentetraTransition>("ZentetraTransition", world.transform);
-        transition.hole = hole.transform; transition.cam = GameController.FindObjectOfType<CameraShaker>().transform;
+        transition.hole = hole.transform; transition.cam = cam;
         Blank.Fill(transition);
         var percent = Add<ZALRODEX_ManagerNEW>("ManagerNEW", Blank.Canvas);
         percent.levelBased = hole;

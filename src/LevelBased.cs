@@ -478,6 +478,13 @@ public class LevelBased : MonoBehaviour
 
             if (other.tag == "Player" || other.tag == "coin" || other.tag == "Bomb" || other.tag == "bomb" || other.tag == "power")
             {
+                rangeCube++;
+                // More than 34 hits that outpace the decay in Range turn on the magnet power mode.
+                if (rangeCube > 34 && !rangeModeActive)
+                {
+                    FindObjectOfType<Magnite>().RangeActive = true;
+                    rangeModeActive = true;
+                }
                 if (GameController.gameController.version != Vers.bb1Closed)
                 {
                     // Particle effects play for cubes only while this object has fewer than 6
@@ -673,6 +680,12 @@ public class LevelBased : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The regular level preloaded after this one: the first after the last tutorial level
+    /// (RestartNext sets level 0 there), else the one after level.
+    /// </summary>
+    int NextLevel => PlayerPrefs.GetInt("fakeLevel2") == studyCount ? 0 : level + 1;
+
     public void WinStart()
     {
         Admins.ads.win = true;
@@ -694,13 +707,18 @@ public class LevelBased : MonoBehaviour
                     // is 9.
                     levels = AsyncArrays.async.levelsBB1.Length - 1;
                     studyCount = AsyncArrays.async.learnLevelsBB1.Length;
-                    if ((PlayerPrefs.GetInt("fakeLevel2") - 1) < studyCount)
+                    if (level > (levels - 1))
+                    {
+                        level = 0;
+                        PlayerPrefs.SetInt("level", 0);
+                    }
+                    if (PlayerPrefs.GetInt("fakeLevel2") < studyCount)
                     {
                         levelPrefab = Instantiate(Resources.Load("LevelPrefabs/android/" + AsyncArrays.async.learnLevelsBB1[level+1]) as GameObject);
                     }
                     else if (level < levels)
                     {
-                        levelPrefab = Instantiate(Resources.Load("LevelPrefabs/android/" + AsyncArrays.async.levelsBB1[level+1]) as GameObject);
+                        levelPrefab = Instantiate(Resources.Load("LevelPrefabs/android/" + AsyncArrays.async.levelsBB1[NextLevel]) as GameObject);
                     }
                 }
                 else if (GameController.gameController.version == Vers.bb1ControldAndLevels || GameController.gameController.version == Vers.ochoDefault || GameController.gameController.version == Vers.zentetraTransition)
@@ -712,13 +730,13 @@ public class LevelBased : MonoBehaviour
                         level = 0;
                         PlayerPrefs.SetInt("level", 0);
                     }
-                    if ((PlayerPrefs.GetInt("fakeLevel2") - 1) < studyCount)
+                    if (PlayerPrefs.GetInt("fakeLevel2") < studyCount)
                     {
                         levelPrefab = Instantiate(Resources.Load("LevelPrefabs/LevelsBB2/learnLevel/" + AsyncArrays.async.bigLearnBase[level + 1]) as GameObject);
                     }
                     else if (level < levels)
                     {
-                        levelPrefab = Instantiate(Resources.Load("LevelPrefabs/LevelsBB2/" + AsyncArrays.async.bigLevelsBase[level + 1]) as GameObject);
+                        levelPrefab = Instantiate(Resources.Load("LevelPrefabs/LevelsBB2/" + AsyncArrays.async.bigLevelsBase[NextLevel]) as GameObject);
                     }
                 }
                 else if (GameController.gameController.version == Vers.bb1Big)
@@ -740,13 +758,13 @@ public class LevelBased : MonoBehaviour
                     // This branch does not subtract 1 from levels, so level + 1 can equal the
                     // array length when level is the last index.
                     levels = AsyncArrays.async.bigLevelsBB1.Length;
-                    if ((PlayerPrefs.GetInt("fakeLevel2") - 1) < studyCount)
+                    if (PlayerPrefs.GetInt("fakeLevel2") < studyCount)
                     {
                         levelPrefab = Instantiate(Resources.Load("LevelPrefabs/LevelsBB2/learnLevel/" + AsyncArrays.async.bigLearnLevelsBB1[level + 1]) as GameObject);
                     }
                     else if (level < levels)
                     {
-                        levelPrefab = Instantiate(Resources.Load("LevelPrefabs/LevelsBB2/" + AsyncArrays.async.bigLevelsBB1[level + 1]) as GameObject);
+                        levelPrefab = Instantiate(Resources.Load("LevelPrefabs/LevelsBB2/" + AsyncArrays.async.bigLevelsBB1[NextLevel]) as GameObject);
                     }
                 }
                 else if (GameController.gameController.version == Vers.revolution || GameController.gameController.version == Vers.highGravity)
@@ -758,13 +776,13 @@ public class LevelBased : MonoBehaviour
                         level = 0;
                         PlayerPrefs.SetInt("level", 0);
                     }
-                    if ((PlayerPrefs.GetInt("fakeLevel2") - 1) < studyCount)
+                    if (PlayerPrefs.GetInt("fakeLevel2") < studyCount)
                     {
                         levelPrefab = Instantiate(Resources.Load("LevelPrefabs/blocksbuster levels/" + AsyncArrays.async.revolutionLearn[level+1]) as GameObject);
                     }
                     else if (level < levels)
                     {
-                        levelPrefab = Instantiate(Resources.Load("LevelPrefabs/blocksbuster levels/" + AsyncArrays.async.revolution[level+1]) as GameObject);
+                        levelPrefab = Instantiate(Resources.Load("LevelPrefabs/blocksbuster levels/" + AsyncArrays.async.revolution[NextLevel]) as GameObject);
                     }
                 }
                 else if (GameController.gameController.version == Vers.oldBase)
@@ -776,13 +794,13 @@ public class LevelBased : MonoBehaviour
                         level = 0;
                         PlayerPrefs.SetInt("level", 0);
                     }
-                    if ((PlayerPrefs.GetInt("fakeLevel2") - 1) < studyCount)
+                    if (PlayerPrefs.GetInt("fakeLevel2") < studyCount)
                     {
                         levelPrefab = Instantiate(Resources.Load("LevelPrefabs/blocksbuster levelsOld/" + AsyncArrays.async.oldLearn[level + 1]) as GameObject);
                     }
                     else if (level < levels)
                     {
-                        levelPrefab = Instantiate(Resources.Load("LevelPrefabs/blocksbuster levelsOld/" + AsyncArrays.async.oldBase[level + 1]) as GameObject);
+                        levelPrefab = Instantiate(Resources.Load("LevelPrefabs/blocksbuster levelsOld/" + AsyncArrays.async.oldBase[NextLevel]) as GameObject);
                     }
                 }
                 // The next level is placed one plane-spacing (z, measured between plane1 and

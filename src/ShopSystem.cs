@@ -45,7 +45,8 @@ public class ShopSystem : MonoBehaviour
     void Start()
     {
         // Profile "v" 7 puts the Ocho block first, hides the first hole shape entry and defaults
-        // to hole 6; every other profile defaults to hole 0.
+        // to hole slot 6, owned under key 8 as the shop reads that slot; every other profile
+        // defaults to hole 0.
         if (PlayerPrefs.GetInt("v") != 7)
         {
             if(!PlayerPrefs.HasKey("CurrentHole"))
@@ -60,7 +61,7 @@ public class ShopSystem : MonoBehaviour
             buy2[0].transform.parent.gameObject.SetActive(false);
             if (!PlayerPrefs.HasKey("CurrentHole"))
             {
-                PlayerPrefs.SetInt("com.lantavik.blocksbuster.hole6", 1);
+                PlayerPrefs.SetInt("com.lantavik.blocksbuster.hole8", 1);
                 PlayerPrefs.SetInt("CurrentHole", 6);
             }
         }

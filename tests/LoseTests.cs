@@ -118,16 +118,11 @@ public class LoseTests
     [Fact]
     public void BasedDetonatesItsBombsOnAPowerPickupAndHidesBlocksLeaving()
     {
-        Game.Load(1, 12, ("fakeLevel2", 3));
-        var based = new GameObject("Based").AddComponent<Based>();
-        based.ps = Level.ps;
-        based.bombs.Add(Game.Find<BB2.BoomBomb>());
+        Game.Load(1, 12, ("fakeLevel2", 3), ("level", 1));
+        var based = Game.Find<Based>();
         Game.Contact(based.gameObject, "OnTriggerExit", Game.Blocks[0]);
         Assert.False(Game.Blocks[0].activeSelf);
-        var power = new GameObject("Power") { tag = "power" };
-        power.AddComponent<BoxCollider>();
-        new GameObject("Look").AddComponent<MeshRenderer>().transform.SetParent(power.transform);
-        Game.Contact(based.gameObject, "OnTriggerEnter", power);
+        Game.Contact(based.gameObject, "OnTriggerEnter", Game.InLevel("Power"));
         Assert.Equal(4, based.bombs[0].radius);
         Host.Run(1);
         Assert.Empty(Game.Tagged("Bomb"));

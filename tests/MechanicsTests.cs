@@ -21,7 +21,10 @@ public class MechanicsTests
         Assert.Equal(70 * Time.fixedDeltaTime, Vector3.Dot(rb.velocity, toPoint), 3);
 
         var normal = magnet.transform.localScale;
-        magnet.RangeActive = true;
+        for (int i = 0; i < 35; i++) { Game.Contact(Game.Hole, "OnTriggerEnter", block); Host.Run(0.1f); }
+        Assert.False(magnet.RangeActive);
+        for (int i = 0; i < 35; i++) Game.Contact(Game.Hole, "OnTriggerEnter", block);
+        Assert.True(magnet.RangeActive);
         Assert.Equal(new Vector3(1.9f, 0.09f, 1.9f), magnet.transform.localScale);
         Assert.True(magnet.ps.activeSelf);
         rb.velocity = Vector3.zero;
@@ -30,6 +33,8 @@ public class MechanicsTests
         Host.Run(4.3f);
         Assert.False(magnet.RangeActive);
         Assert.Equal(normal, magnet.transform.localScale);
+        for (int i = 0; i < 35; i++) Game.Contact(Game.Hole, "OnTriggerEnter", block);
+        Assert.False(magnet.RangeActive);
     }
 
     [Fact]
@@ -62,28 +67,10 @@ public class MechanicsTests
         Assert.StartsWith(Admins.ads.detorMaterial.name, powerVisual.GetComponent<MeshRenderer>().sharedMaterial.name);
     }
 
-    static void DetonatorLevel()
-    {
-        var level = Host.Prefab(() =>
-        {
-            var root = Scenes.LevelPrefab("Level1", false);
-            var li = root.GetComponent<LevelInfo>();
-            li.detonate = Detonator.yes;
-            li.rb = Scenes.Add<Rigidbody>("Detonator", root.transform);
-            li.rb.useGravity = false;
-            li.pointsParent = Scenes.Go("Points", root.transform);
-            li.pointsParent.AddComponent<DetonatorControl>();
-            Scenes.Go("P1", li.pointsParent.transform).transform.position = new Vector3(5, 0, 0);
-            Scenes.Go("P2", li.pointsParent.transform).transform.position = new Vector3(5, 0, 5);
-            return root;
-        });
-        Host.RegisterResource("LevelPrefabs/blocksbuster levels/Level1", level);
-    }
-
     [Fact]
     public void DetonatorDrivesAroundThePointsAndPausesForAPowerPickup()
     {
-        Game.Load(1, 12, DetonatorLevel, ("fakeLevel2", 3));
+        Game.Load(1, 12, ("fakeLevel2", 3), ("level", 1));
         var detonator = Game.Find<DetonatorControl>();
         Assert.Equal(3, detonator.points.Length);
         Host.Run(1);
@@ -93,8 +80,7 @@ public class MechanicsTests
         Host.Frame();
         Assert.Equal(2, detonator.pointIndex);
 
-        var power = new GameObject("Power") { tag = "power" };
-        power.AddComponent<BoxCollider>();
+        var power = Game.InLevel("Power");
         Game.Contact(Game.Named("HoleInside"), "OnTriggerEnter", power);
         Assert.False(Admins.ads.detonatorRun);
         Assert.Equal(19, power.layer);
@@ -128,11 +114,10 @@ public class MechanicsTests
     [Fact]
     public void ExplosionBoomGrowsPushesAndEnds()
     {
-        Game.Load(1, 12, ("fakeLevel2", 3));
-        var boom = new GameObject("Boom").AddComponent<ExplosionBoom>();
+        Game.Load(1, 12, ("fakeLevel2", 3), ("level", 5));
+        var boom = Game.Find<ExplosionBoom>();
         var block = Game.Blocks[0];
         block.GetComponent<Rigidbody>().isKinematic = true;
-        Host.Frame();
         Game.Contact(boom.gameObject, "OnTriggerEnter", block);
         Assert.False(block.GetComponent<Rigidbody>().isKinematic);
         Host.Run(0.3f);
@@ -142,10 +127,8 @@ public class MechanicsTests
     [Fact]
     public void FanPushesStayingBlocksAndSpins()
     {
-        Game.Load(1, 12, ("fakeLevel2", 3));
-        var fan = new GameObject("Fan").AddComponent<FanSystem>();
-        fan.lopasti = new GameObject("Blades").transform;
-        Host.Frames(2);
+        Game.Load(1, 12, ("fakeLevel2", 3), ("level", 2));
+        var fan = Game.Find<FanSystem>();
         var rb = Game.Blocks[0].GetComponent<Rigidbody>();
         rb.velocity = Vector3.zero;
         Game.Contact(fan.gameObject, "OnTriggerStay", Game.Blocks[0]);
@@ -156,36 +139,29 @@ public class MechanicsTests
     [Fact]
     public void RotatorsSpin()
     {
-        Game.Load(1, 12, ("fakeLevel2", 3));
-        var rotator = new GameObject("Rotator");
-        rotator.AddComponent<Rigidbody>().isKinematic = true;
-        rotator.AddComponent<Rotator>();
-        var holes = new GameObject("Holes").AddComponent<HolesRotator>();
+        Game.Load(1, 12, ("fakeLevel2", 3), ("level", 3));
+        var rotator = Game.Find<Rotator>().transform;
+        var holes = Game.Find<HolesRotator>().transform;
+        float turned = rotator.eulerAngles.y, holesTurned = holes.eulerAngles.y;
         Host.Run(0.5f);
-        Assert.Equal(50, rotator.transform.eulerAngles.y, 0);
-        Assert.Equal(3 * 25, holes.transform.eulerAngles.y, 0);
+        Assert.Equal(turned + 50, rotator.eulerAngles.y, 0);
+        Assert.Equal(holesTurned + 3 * 25, holes.eulerAngles.y, 0);
         Admins.ads.win = true;
         Host.Run(0.5f);
-        Assert.Equal(50, rotator.transform.eulerAngles.y, 0);
+        Assert.Equal(turned + 50, rotator.eulerAngles.y, 0);
     }
 
     [Fact]
     public void MoverWaitsForTheGameThenRotatesAndMovesAlongItsPoints()
     {
-        Game.Load(1, 12, ("fakeLevel2", 3));
-        var go = new GameObject("Mover");
-        go.SetActive(false);
-        var move = go.AddComponent<ZALRODEX_Move>();
-        move.onMove = true;
-        move.points = new[] { new GameObject("A").transform, new GameObject("B").transform };
-        move.points[1].position = new Vector3(0, 0, 10);
-        go.SetActive(true);
+        Game.Load(1, 12, ("fakeLevel2", 3), ("level", 4));
+        var move = Game.Find<ZALRODEX_Move>();
         Host.Run(0.5f);
-        Assert.Equal(Vector3.zero, go.transform.position);
+        Assert.Equal(move.points[0].position, move.transform.position);
         Admins.ads.SetMove();
         Host.Run(1);
-        Assert.Equal(4, go.transform.position.z, 0);
-        Assert.Equal(10, go.transform.eulerAngles.y, 0);
+        Assert.Equal(4, Vector3.Distance(move.points[0].position, move.transform.position), 0);
+        Assert.Equal(10, move.transform.eulerAngles.y, 0);
     }
 
     [Fact]
@@ -206,8 +182,7 @@ public class MechanicsTests
     public void AKeyInTheHoleAddsAChestKey()
     {
         Game.Load(1, 12, ("fakeLevel2", 3));
-        var key = new GameObject("Key") { tag = "key" };
-        key.AddComponent<BoxCollider>();
+        var key = Game.InLevel("Key");
         Game.Contact(Game.Hole, "OnTriggerEnter", key);
         Game.Contact(Game.Hole, "OnTriggerEnter", key);
         Assert.Equal(2, PlayerPrefs.GetInt("keys"));
@@ -216,23 +191,19 @@ public class MechanicsTests
     [Fact]
     public void ParentNullDetectCollisionAndScaller()
     {
-        Game.Load(1, 12, ("fakeLevel2", 3));
-        new GameObject("ParentNull").AddComponent<ZALRODEX_ParentNULL>().onParentNULL = false;
-        var block = Game.Blocks[1];
-        block.GetComponent<ZALRODEX_DetectCollision>().layerID = 5;
+        Game.Load(1, 12, ("fakeLevel2", 3), ("level", 7));
+        var coin = Game.InLevel("Coin");
+        coin.GetComponent<ZALRODEX_DetectCollision>().layerID = 5;
         var floor = new GameObject("Floor") { layer = 4 };
         floor.AddComponent<BoxCollider>();
-        var piece = new GameObject("Piece");
-        var shrink = new GameObject("Shrink");
-        shrink.transform.SetParent(piece.transform);
-        shrink.AddComponent<Scaller>();
-        Host.Frame();
+        var piece = Game.InLevel("Piece");
+        var shrink = piece.transform.GetChild(0);
         Assert.False(ObjectsCtrl.objectsCtrl.onEnableBombParentNull);
-        block.SendMessage("OnCollisionEnter", new Collision(floor.GetComponent<Collider>()));
-        Assert.True(block.activeSelf);
+        coin.SendMessage("OnCollisionEnter", new Collision(floor.GetComponent<Collider>()));
+        Assert.True(coin.activeSelf);
         floor.layer = 5;
-        block.SendMessage("OnCollisionStay", new Collision(floor.GetComponent<Collider>()));
-        Assert.False(block.activeSelf);
+        coin.SendMessage("OnCollisionStay", new Collision(floor.GetComponent<Collider>()));
+        Assert.False(coin.activeSelf);
         Host.Run(3.9f);
         Assert.Equal(1, shrink.transform.localScale.y, 3);
         Host.Run(4);

@@ -17,11 +17,13 @@ public class PlayTests
         Assert.Equal(2, LevelBased.studyCount);
     }
 
-    [Fact]
-    public void BlocksLeavingTheHoleScoreAndTheLastOneWins()
+    [Theory]
+    [InlineData(12)] [InlineData(0)] [InlineData(11)]
+    public void BlocksLeavingTheHoleScoreAndTheLastOneWins(int v)
     {
-        Game.Load(1, 12, ("fakeLevel2", 3));
+        Game.Load(1, v, ("fakeLevel2", 3));
         var blocks = Game.Blocks;
+        Assert.All(blocks, b => Assert.True(b.activeSelf));
         Game.Contact(Game.Hole, "OnTriggerExit", blocks[0]);
         Game.Contact(Game.Hole, "OnTriggerExit", blocks[1]);
         Assert.Equal("20", Level.currentScore.text);
@@ -46,26 +48,29 @@ public class PlayTests
     }
 
     [Theory]
-    [InlineData(8, 2, false, false)] [InlineData(0, 12, true, false)] [InlineData(0, 6, false, false)] [InlineData(0, 12, false, true)]
-    public void NextLevelIsNotPreloadedOnNinthNextSettingAndBb2Levels(int level, int v, bool nextSetting, bool preloaded)
+    [InlineData(8, 12, 2, false, null)] [InlineData(0, 12, 12, true, null)] [InlineData(0, 12, 6, false, null)] [InlineData(0, 12, 12, false, "Level2")]
+    [InlineData(0, 1, 12, false, "Learn2")] [InlineData(1, 2, 12, false, "Level1")] [InlineData(1, 2, 2, false, "Level1")] [InlineData(8, 12, 11, false, "Level2")]
+    public void WinPreloadsTheNextLevelButNotOnNinthNextSettingAndBb2Levels(int level, int fakeLevel2, int v, bool nextSetting, string preloaded)
     {
-        Game.Load(1, v, ("fakeLevel2", 12), ("level", level));
+        Game.Load(1, v, ("fakeLevel2", fakeLevel2), ("level", level));
         Game.Find<LevelInfo>().nextSetting = nextSetting;
         Level.WinStart();
-        Assert.Equal(preloaded, Object.FindObjectsOfType<LevelInfo>().Length == 2);
+        Assert.Equal(preloaded, Object.FindObjectsOfType<LevelInfo>().SingleOrDefault(l => l.transform.position.z > 1)?.name.Replace("(Clone)", ""));
+        Host.Run(1.1f);
+        Assert.True(Admins.ads.nextUI.activeSelf);
+        Game.NoErrors();
     }
 
     [Theory]
-    [InlineData(12, true, false, true)] [InlineData(12, false, true, false)] [InlineData(2, false, true, true)] [InlineData(2, true, false, false)]
-    public void WinShowsTheFortuneWheelOnWheelLevels(int v, bool wheel, bool bonus, bool fortune)
+    [InlineData(12, 4, true)] [InlineData(12, 5, false)] [InlineData(2, 5, true)] [InlineData(2, 4, false)]
+    public void WinShowsTheFortuneWheelOnWheelLevels(int v, int level, bool fortune)
     {
-        Game.Load(1, v, ("fakeLevel2", 3));
-        var li = Game.Find<LevelInfo>();
-        li.wheelOfFortune = wheel; li.bonus = bonus;
+        Game.Load(1, v, ("fakeLevel2", 12), ("level", level));
         Level.WinStart();
         Host.Run(1.1f);
         Assert.Equal(fortune, Admins.ads.fortune.activeSelf);
         Assert.Equal(!fortune, Admins.ads.nextUI.activeSelf);
+        Assert.Equal(fortune, Game.Find<Fortune>()?.spinBBtn.activeInHierarchy == true);
     }
 
     [Fact]

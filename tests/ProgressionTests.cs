@@ -107,14 +107,22 @@ public class ProgressionTests
     }
 
     [Fact]
-    public void StartAnimMovesTheCameraWithAnInterstitial()
+    public void NextAfterAWinMovesTheCameraWithAnInterstitialThenLoadsTheNextLevel()
     {
-        Game.Load(1, 2, ("fakeLevel2", 5));
-        Admins.ads.nextUI.SetActive(true);
+        Game.Load(1, 2, ("fakeLevel2", 12), ("level", 3));
+        foreach (var block in Game.Blocks) Game.Contact(Game.Hole, "OnTriggerExit", block);
+        Host.Run(1.1f);
+        Assert.True(Admins.ads.nextUI.activeSelf);
         Game.Find<LevelBased>().StartAnim();
         Assert.Contains("play", Game.Find<LevelBased>().camAnimator.Triggers);
         Assert.True(Game.Logged("interstitial shown"));
         Assert.False(Admins.ads.nextUI.activeSelf);
+        Host.Run(0.9f);
+        Assert.Equal(12, PlayerPrefs.GetInt("fakeLevel2"));
+        Host.Run(0.2f);
+        Assert.Equal(13, PlayerPrefs.GetInt("fakeLevel2"));
+        Assert.Equal("Level5(Clone)", Game.Find<LevelInfo>().name);
+        Game.NoErrors();
     }
 
     [Theory]

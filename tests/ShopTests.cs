@@ -11,7 +11,9 @@ public class ShopTests
     [Fact]
     public void BuySkinTakesThePriceAndSelectsTheSkin()
     {
-        Game.Load(1, 12, ("crystals", 150));
+        Game.Load(1, 12, ("crystals", 150), ("skin4", 1), ("selectSkinId", 4));
+        Assert.Equal("SkinModel4(Clone)", Game.Named("SkinParent").transform.Cast<Transform>().Single().name);
+        Assert.Equal("SkinModel4(Clone)", Game.Named("SkinParent2").transform.Cast<Transform>().Single().name);
         Shop.SkinPrice(100);
         Shop.BuySkin(2);
         Assert.Equal(50, PlayerPrefs.GetInt("crystals"));
@@ -84,7 +86,10 @@ public class ShopTests
         Game.Load(1, 7);
         Assert.Equal(6, PlayerPrefs.GetInt("CurrentHole"));
         Assert.Equal(HoleType.Ocho, Game.Find<Control>().holeType);
-        Assert.Equal(1, PlayerPrefs.GetInt("com.lantavik.blocksbuster.hole6"));
+        Assert.Equal(1, PlayerPrefs.GetInt("com.lantavik.blocksbuster.hole8"));
+        Assert.True(Shop.selected2[6].activeSelf && !Shop.buy2[6].activeSelf);
+        Shop.BuyHole(6);
+        Assert.False(Game.Logged("purchase of"));
     }
 
     [Fact]

@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public sealed class Coroutine : YieldInstruction
     {
-        internal MonoBehaviour Owner;
+        internal Behaviour Owner;
         internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
         internal object Waiting;
         internal float WakeTime;
@@ -239,7 +239,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        internal static Coroutine StartCoroutine(Behaviour owner, IEnumerator routine)
         {
             var c = new Coroutine { Owner = owner };
             if (routine == null) { c.Done = true; return c; }

@@ -1,6 +1,8 @@
 // Stand-in for the game engine's rendering, sound and animation components: they hold state only
-// (nothing is drawn or played), so the scripts can set and read it.
+// (nothing is drawn or played), so the scripts can set and read it; an Animator sends the animation
+// events of the clips its triggers play.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
@@ -113,7 +115,19 @@ namespace UnityEngine
     {
         /// <summary>The triggers set, in order.</summary>
         public readonly List<string> Triggers = new List<string>();
-        public void SetTrigger(string name) => Triggers.Add(name);
+        /// <summary>Set by the host: per trigger, the length of the clip it plays and the function its animation event calls at the end.</summary>
+        public readonly Dictionary<string, (float length, string function)> Clips = new Dictionary<string, (float, string)>();
+        public void SetTrigger(string name)
+        {
+            Triggers.Add(name);
+            if (Clips.TryGetValue(name, out var clip)) Host.StartCoroutine(this, AnimationEvent(clip.length, clip.function));
+        }
+        /// <summary>As the engine sends an animation event: the function goes to the Animator's object once the clip has played.</summary>
+        IEnumerator AnimationEvent(float length, string function)
+        {
+            yield return new WaitForSeconds(length);
+            gameObject.SendMessage(function);
+        }
     }
 
     public class Animation : Behaviour
