@@ -53,25 +53,25 @@ public static partial class Scenes
     // ---- 2: hole-and-spheres mode ----
     static void Spheres()
     {
+        var game = Add<ZALRODEX_GameBehavior>("GameBehavior");
         NewCanvas();
         var cam = Go("Main Camera");
         var camera = cam.AddComponent<Camera>();
         cam.AddComponent<CameraShaker>();
         var follow = cam.AddComponent<ZALRODEX_Follow>();
         follow.offcet = new Vector3(0, 20, -14);
-        cam.AddComponent<ZALRODEX_FixXX>();
         Add<AdsManager>("AdsManager").buttonNoADS = Enumerable.Range(0, 2).Select(i => Go("NoAds" + i, Blank.Canvas)).ToList();
 
         var colors = Add<ZALRODEX_ManagerColor>("ManagerColor");
         colors.colors = Enumerable.Range(0, 3).Select(i => new ZALRODEX_ManagerColor.Colors { colorBackground = Mat("background" + i), colorHole = Mat("hole" + i) }).ToList();
         colors.meshBackground = Enumerable.Range(0, 2).Select(i => Go("Background" + i).AddComponent<MeshRenderer>()).ToList();
+        colors.meshBackground[0].transform.position = new Vector3(0, -5, 30);
+        colors.meshBackground[0].gameObject.AddComponent<ZALRODEX_FixXX>();
         Blank.Fill(colors);
 
         var rewive = Add<ZALRODEX_Rewive>("Rewive", Blank.Canvas);
         rewive.gameObject.AddComponent<Animation>();
-        Blank.Fill(rewive);
 
-        var game = Add<ZALRODEX_GameBehavior>("GameBehavior");
         game.levels = spheresLevels.ToList();
         game.managerColor = colors;
         game.ZALRODEX_Rewive = rewive;
@@ -79,6 +79,8 @@ public static partial class Scenes
         game.additionalPanels = new[] { "PassedPanel", "LosePanel" }.Select(n => Go(n, Blank.Canvas)).ToList();
         game.panels[1].SetActive(false); game.panels[2].SetActive(false);
         foreach (var p in game.additionalPanels) p.SetActive(false);
+        rewive.LoseScene = game.additionalPanels[1];
+        Blank.Fill(rewive);
         game.materialDestroy = Mat("destroy");
         game.materialDestroy.SetColor("_ColorMain", Color.red);
         game.gameState = GameState.Menu;

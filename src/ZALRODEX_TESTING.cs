@@ -177,6 +177,8 @@ public class ZALRODEX_TESTING : MonoBehaviour {
             for (int i = 0; i < controller.skins.Count; i++) {
                 controller.skins[i].SetActive(false);
             }
+
+            return;
         }
 
         controller.SetSkin(idSkins);

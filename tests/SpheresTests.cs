@@ -75,20 +75,25 @@ public class SpheresTests
     }
 
     [Fact]
-    public void AllSpheresPassTheLevelAndReloadAfterSevenSeconds()
+    public void AllSpheresPassTheLevelAndReloadAfterSevenSecondsPastTheWrap()
     {
         Load();
-        Game2.gameState = GameState.Game;
-        foreach (var s in Spheres) Game.Contact(Enter, "OnTriggerEnter", s);
-        Host.Frame();
-        Assert.Equal(GameState.Passed, Game2.gameState);
-        Assert.Equal(1, PlayerPrefs.GetInt("level_id"));
-        Assert.True(Game2.additionalPanels[0].activeSelf);
-        Host.Log.Clear();
-        Host.Run(7.5f);
-        Assert.True(Game.Logged("interstitial shown"));
-        Assert.True(Game.Logged("Scene loaded: 2"));
-        Assert.Equal("SpheresLevel1(Clone)", Game2.currentLevel.name);
+        for (int level = 0; level < 4; level++)
+        {
+            Assert.Equal("SpheresLevel" + level % 3 + "(Clone)", Game2.currentLevel.name);
+            Assert.Equal(4 + level % 3, Spheres.Length);
+            Game2.gameState = GameState.Game;
+            foreach (var s in Spheres) Game.Contact(Enter, "OnTriggerEnter", s);
+            Host.Frame();
+            Assert.Equal(GameState.Passed, Game2.gameState);
+            Assert.Equal((level + 1) % 3, PlayerPrefs.GetInt("level_id") % 3);
+            Assert.True(Game2.additionalPanels[0].activeSelf);
+            Host.Log.Clear();
+            Host.Run(7.5f);
+            Assert.True(Game.Logged("interstitial shown"));
+            Assert.True(Game.Logged("Scene loaded: 2"));
+        }
+        Game.NoErrors();
     }
 
     [Fact]
@@ -115,20 +120,19 @@ public class SpheresTests
         Assert.Equal(GameState.Game, Game2.gameState);
     }
 
-    [Fact]
-    public void WithoutAVideoTheBombShowsTheLosePanelAndTheReviveTimesOut()
+    [Theory]
+    [InlineData(false)] [InlineData(true)]
+    public void TheBombShowsTheLosePanelWithoutAVideoOrOnceTheReviveTimesOut(bool video)
     {
         Load();
-        VoodooSauce.VideoAvailable = false;
+        VoodooSauce.VideoAvailable = video;
         Game2.gameState = GameState.Game;
         Game.Contact(Enter, "OnTriggerEnter", Bomb);
-        Host.Run(0.6f);
-        VoodooSauce.VideoAvailable = true;
-        Assert.True(Game2.additionalPanels[1].activeSelf);
-        Assert.False(Game2.ZALRODEX_Rewive.rewiveWindow.activeSelf);
-        Game2.ZALRODEX_Rewive.ShowAd();
+        Host.Run(2.1f);
+        Assert.Equal(!video, Game2.additionalPanels[1].activeSelf);
+        Assert.Equal(video, Game2.ZALRODEX_Rewive.rewiveWindow.activeSelf);
         Host.Run(4.1f);
-        Assert.True(Game2.ZALRODEX_Rewive.LoseScene.activeSelf);
+        Assert.True(Game2.additionalPanels[1].activeSelf);
         Assert.False(Game2.ZALRODEX_Rewive.rewiveWindow.activeSelf);
     }
 
@@ -194,7 +198,9 @@ public class SpheresTests
         Host.Frames(2);
         var follow = Game.Find<ZALRODEX_Follow>();
         Assert.Equal(height > 2160 ? margin : 0, follow.distanceMargins);
-        Assert.Equal(height > 2160 ? distance : 1, Game.Find<ZALRODEX_FixXX>().distance);
+        var fix = Game.Find<ZALRODEX_FixXX>();
+        Assert.Equal(height > 2160 ? distance : 1, fix.distance);
+        Assert.Equal(new Vector3(0, -5, 30) * fix.distance, fix.transform.position);
         Assert.Equal((follow.center + follow.offcet) * (1 + follow.distanceMargins), follow.transform.position);
     }
 }

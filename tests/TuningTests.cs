@@ -12,13 +12,14 @@ public class TuningTests
     public void TestingPanelStepsLevelsAndColourSchemesThroughTheGame()
     {
         ZALRODEX_GameBehavior.instance = null;
-        Game.Load(2, 3);
+        Game.Load(2, 3, ("level_id", 2));
         var t = Testing;
         Assert.True(t.h8_ONOFF.panels[1].activeSelf);
-        Assert.Equal("0", t.textLevelID.text);
+        Assert.Equal("2", t.textLevelID.text);
+        Assert.Equal(ZALRODEX_GameBehavior.instance.idColorScheme.ToString(), t.textColorSchemeID.text);
         t.NextLevel();
-        Assert.Equal("1", t.textLevelID.text);
-        t.BackLevel(); t.BackLevel();
+        Assert.Equal("0", t.textLevelID.text);
+        t.BackLevel();
         Assert.Equal("2", t.textLevelID.text);
         t.ResetLevel();
         Assert.Equal("0", t.textLevelID.text);
@@ -66,6 +67,8 @@ public class TuningTests
         Assert.DoesNotContain(skins, s => s.activeSelf);
         t.BackSkin();
         Assert.True(skins[2].activeSelf);
+        t.BackSkin(); t.BackSkin(); t.BackSkin();
+        Assert.DoesNotContain(skins, s => s.activeSelf);
 
         t.OpenSettings();
         t.slidersCamera[0].value = 0.4f;

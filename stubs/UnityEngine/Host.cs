@@ -328,6 +328,7 @@ namespace UnityEngine
             return g;
         }
 
+        /// <summary>Points a copy's references into the copied hierarchy; its arrays and lists are copied by value, as the engine's serializer does.</summary>
         static void Remap(Object copy, Dictionary<Object, Object> map)
         {
             for (Type t = copy.GetType(); t != null && t != typeof(Component); t = t.BaseType)
@@ -335,13 +336,13 @@ namespace UnityEngine
                 {
                     object v = f.GetValue(copy);
                     if (v is Object o && map.TryGetValue(o, out var m)) f.SetValue(copy, m);
-                    else if (v is Object[] arr && arr.Any(e => e != null && map.ContainsKey(e)))
+                    else if (v is Array arr)
                     {
-                        var na = (Object[])arr.Clone();
-                        for (int i = 0; i < na.Length; i++) if (na[i] != null && map.TryGetValue(na[i], out var e)) na[i] = e;
+                        var na = (Array)arr.Clone();
+                        for (int i = 0; i < na.Length; i++) if (na.GetValue(i) is Object e && map.TryGetValue(e, out var me)) na.SetValue(me, i);
                         f.SetValue(copy, na);
                     }
-                    else if (v is IList list && v.GetType().IsGenericType && list.Cast<object>().Any(e => e is Object eo && map.ContainsKey(eo)))
+                    else if (v is IList list && v.GetType().IsGenericType)
                     {
                         var nl = (IList)Activator.CreateInstance(v.GetType());
                         foreach (var e in list) nl.Add(e is Object eo && map.TryGetValue(eo, out var me) ? me : e);
