@@ -88,7 +88,6 @@ public static partial class Scenes
     static GameObject Mechanics(GameObject root)
     {
         var li = root.GetComponent<LevelInfo>();
-        var bomb = root.GetComponentInChildren<BB2.BoomBomb>();
         switch (root.name)
         {
             case "Level1":
@@ -104,7 +103,7 @@ public static partial class Scenes
                 Go("P2", li.pointsParent.transform).transform.position = new Vector3(5, 0, 5);
                 var based = Add<Based>("Based", root.transform);
                 based.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-                based.bombs.Add(bomb);
+                based.bombs.Add(root.GetComponentInChildren<BB2.BoomBomb>());
                 based.ps = Host.MakeAsset(Go("BasedParticles")).AddComponent<ParticleSystem>();
                 based.ps.gameObject.AddComponent<ParticleSystemRenderer>();
                 break;
