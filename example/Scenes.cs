@@ -278,8 +278,8 @@ public static partial class Scenes
         hole.ps = (ParticleSystem)Blank.Make(typeof(ParticleSystem), "BlockParticles");
         hole.pslittle = hole.ps;
         Go("BonusLevel", Blank.Canvas, "bonusLevel").AddComponent<Animation>();
-        shop.parent = Go("SkinParent", world.transform, "SkinParent").transform;
-        shop.parent2 = Go("SkinParent2", world.transform, "SkinParent2").transform;
+        Go("SkinParent", world.transform, "SkinParent");
+        Go("SkinParent2", world.transform, "SkinParent2");
         hole.camAnimator = cam.GetComponent<Animator>();
         Blank.Fill(hole);
 

@@ -199,11 +199,11 @@ public class Admins : MonoBehaviour
         }
         else
         {
-            crystalsTextMaps.text = PlayerPrefs.GetInt("crystals").ToString();
+            crystalsTextMaps.text = PlayerPrefs.GetInt("crystals") < 5000 ? PlayerPrefs.GetInt("crystals").ToString() : "INFINITY";
+            return;
         }
         
-        // This runs after the branch above and overwrites crystalsText in every scene, so
-        // crystalsText must be assigned even in scenes that use crystalsTextMaps.
+        // Scenes 1 and 4 show "INFINITY" at 5000 crystals or more.
         if (PlayerPrefs.GetInt("crystals") < 5000)
         {
             crystalsText.text = PlayerPrefs.GetInt("crystals").ToString();
@@ -282,10 +282,9 @@ public class Admins : MonoBehaviour
         try
         {
             var objs = GameObject.FindGameObjectsWithTag("Player");
-            // The stored colours are reused only when paintRandom is true and arr exists. arr has
-            // the length of the block count at the time it was filled, so a level with more blocks
-            // would index past its end.
-            if (!paintRandom || arr == null)
+            // The stored colours are reused only when paintRandom is true and arr exists with an
+            // entry for every block; a level with more blocks rolls new colours.
+            if (!paintRandom || arr == null || arr.Length < objs.Length)
             {
                 arr = new int[objs.Length];
                 int j = 0;
@@ -465,6 +464,7 @@ public class Admins : MonoBehaviour
         // Wipes every saved value, including purchases stored in PlayerPrefs such as hole shapes
         // and crystals.
         PlayerPrefs.DeleteAll();
+        arr = null;
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
         LevelBased.level = 0;
     }
@@ -650,9 +650,13 @@ public class Admins : MonoBehaviour
             q = 0;
         }
 
-        if (GameController.gameController.version == Vers.revolution && li.nextSetting && PlayerPrefs.GetInt("scene2") > 12)
+        if (GameController.gameController.version == Vers.revolution && li.nextSetting)
         {
-            PlayerPrefs.SetInt("scene2", 0);
+            PlayerPrefs.SetInt("scene2", PlayerPrefs.GetInt("scene2") + 1);
+            if (PlayerPrefs.GetInt("scene2") > 12)
+            {
+                PlayerPrefs.SetInt("scene2", 0);
+            }
         }
         SceneManager.LoadScene(3);
     }

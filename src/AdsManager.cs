@@ -127,6 +127,10 @@ public class AdsManager : MonoBehaviour, IPurchaseDelegate
 
     public void ShowInterstitial()
     {
+        if (!isCanShow)
+        {
+            return;
+        }
         // In version 5, interstitials start only after fakeLevel2 passes 5. The display conditions
         // tighten from 60/60 to 30/30 once it passes 10, and the "smena" key makes that change
         // happen only once.

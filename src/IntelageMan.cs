@@ -39,6 +39,7 @@ public class IntelageMan : MonoBehaviour
               
             }
 
+            invRot.position = transform.position;
             invRot.LookAt(endPos);
             transform.rotation = Quaternion.Lerp(transform.rotation, invRot.rotation, Time.deltaTime * 6);
         }

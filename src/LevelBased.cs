@@ -601,9 +601,8 @@ public class LevelBased : MonoBehaviour
 
         loseScore.text = score.ToString();
 
-        // If maxBlock is 0, this gives NaN. If nothing was cleared, the "#.##" format prints an
-        // empty string rather than "0", so the label reads "CLEANED: %".
-        loseCleared.text = "CLEANED: " + ((currentBlock / maxBlock) * 100).ToString("#.##") + "%";
+        // If maxBlock is 0, this gives NaN. If nothing was cleared, the label reads "CLEANED: 0%".
+        loseCleared.text = "CLEANED: " + ((currentBlock / maxBlock) * 100).ToString("0.##") + "%";
         PlayerPrefs.SetFloat("score", 0);
 
         if (!Admins.ads.nextUI.activeSelf && !Admins.ads.loseUI.activeSelf && !Admins.ads.win)
@@ -755,9 +754,12 @@ public class LevelBased : MonoBehaviour
                 else if (GameController.gameController.version == Vers.bigLevelsBB1)
                 {
                     studyCount = AsyncArrays.async.bigLearnLevelsBB1.Length;
-                    // This branch does not subtract 1 from levels, so level + 1 can equal the
-                    // array length when level is the last index.
-                    levels = AsyncArrays.async.bigLevelsBB1.Length;
+                    levels = AsyncArrays.async.bigLevelsBB1.Length - 1;
+                    if (level > (levels - 1))
+                    {
+                        level = 0;
+                        PlayerPrefs.SetInt("level", 0);
+                    }
                     if (PlayerPrefs.GetInt("fakeLevel2") < studyCount)
                     {
                         levelPrefab = Instantiate(Resources.Load("LevelPrefabs/LevelsBB2/learnLevel/" + AsyncArrays.async.bigLearnLevelsBB1[level + 1]) as GameObject);

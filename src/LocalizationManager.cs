@@ -86,6 +86,9 @@ public class LocalizationManager : MonoBehaviour {
 		PlayerPrefs.SetInt ("currentLanguage", currentLanguage);
 		foreach (string line in lines) {
 			string[] pair = SplitCsvLine (line);
+			// An empty row, such as the one after a trailing newline, holds no entry.
+			if (pair.Length == 0)
+				continue;
 
 			// Add throws on a repeated key, and a row with too few columns throws an index error.
 			localization.Add (pair[0], pair[currentLanguage+1]);

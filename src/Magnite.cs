@@ -40,6 +40,10 @@ public class Magnite : MonoBehaviour
         {
             transform.localScale = rangePower;
             ps.SetActive(true);
+            // A new power-up restarts the timers and the particle loops of an earlier one.
+            StopAllCoroutines();
+            ps.GetComponent<ParticleSystem>().loop = true;
+            ps.transform.GetChild(0).GetComponent<ParticleSystem>().loop = true;
             StartCoroutine(rangeOff());
             StartCoroutine(feverSystem());
         }

@@ -61,13 +61,11 @@ public class ObjectsCtrl : MonoBehaviour
         Destroy(bomb);
         if (!Admins.ads.win && !Admins.ads.lose)
         {
+            Admins.ads.lose = true;
             foreach (GameObject ob in objs)
             {
                 // Throws if an object was never registered by Magnite.Init.
                 Magnite.rbDictionary[ob].AddForce(Vector3.up * 25f, ForceMode.Impulse);
-                // Setting lose inside the loop means it stays false when no objects were
-                // collected.
-                Admins.ads.lose = true;
                 ob.layer = 27;
                 ob.tag = "Destoyed";
                 ob.AddComponent<CubeScaller>();

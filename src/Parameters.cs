@@ -19,8 +19,7 @@ public class Parameters : MonoBehaviour
         {
             PlayerPrefs.SetInt("vibro", 1);
         }
-        // Admins.ads flags are set only at start; the toggles below change the saved value and
-        // sprite but not these flags.
+        // The toggles below keep these Admins.ads flags in step with the saved values.
         if (PlayerPrefs.GetInt("sound") == 1)
         {
             soundButton.sprite = soundOn;
@@ -52,11 +51,13 @@ public class Parameters : MonoBehaviour
         {
             PlayerPrefs.SetInt("sound", 0);
             soundButton.sprite = soundOff;
+            Admins.ads.sound = false;
         }
         else
         {
             PlayerPrefs.SetInt("sound", 1);
             soundButton.sprite = soundOn;
+            Admins.ads.sound = true;
         }
         soundButton.SetNativeSize();
     }
@@ -67,11 +68,13 @@ public class Parameters : MonoBehaviour
         {
             PlayerPrefs.SetInt("vibro", 0);
             vibroButton.sprite = vibroOff;
+            Admins.ads.vibro = false;
         }
         else
         {
             PlayerPrefs.SetInt("vibro", 1);
             vibroButton.sprite = vibroOn;
+            Admins.ads.vibro = true;
         }
         vibroButton.SetNativeSize();
     }

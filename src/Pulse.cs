@@ -77,9 +77,9 @@ public class Pulse : MonoBehaviour
             }
             else
             {
-                // Other meshes keep the default scale and material, so the copy gets no set
-                // material.
+                // Other meshes keep the default scale and take the bomb's transparent material.
                 min = 1;
+                mat = Admins.ads.bombTransparent;
             }
             InstantiateTransparent();
         }
@@ -95,9 +95,10 @@ public class Pulse : MonoBehaviour
         {
             meshOfParent = transform.GetChild(0).GetComponent<MeshFilter>().mesh;
         }
-        // This empty object stays in the scene; only its instantiated copy is used as the visual.
+        // Only the instantiated copy is used as the visual; the empty template is removed.
         transparentGo = new GameObject();
         transparent = Instantiate(transparentGo, transform);
+        Destroy(transparentGo);
         transparent.name = "PulseVisual";
         transparent.AddComponent<MeshFilter>().mesh = meshOfParent;
         mr = transparent.AddComponent<MeshRenderer>();

@@ -80,8 +80,7 @@ public class Rewive : MonoBehaviour
         StopCoroutine(cor);
         rewiveWindow.SetActive(false);
 
-        // The revive happens only if the ad completes; otherwise the window is closed with no loss
-        // screen.
+        // The revive happens only if the ad completes; otherwise the loss screen opens.
         VoodooSauce.ShowRewardedVideo((onComplete) =>
         {
             if (onComplete)
@@ -99,6 +98,10 @@ public class Rewive : MonoBehaviour
                         Destroy(g);
                     }
                 }
+            }
+            else
+            {
+                lb.PMSStarter();
             }
         });
     }

@@ -66,13 +66,8 @@ public class ShopSystem : MonoBehaviour
             }
         }
 
-        CheckToBuy();
-
-        ChekShapes();
-
-        SetHoleShapes(PlayerPrefs.GetInt("CurrentHole"));
-
-        // Build indexes 3 and 4 have no skin parents, so the tag lookups run only in other scenes.
+        // Build indexes 3 and 4 have no skin parents, so the tag lookups run only in other scenes,
+        // before CheckToBuy spawns the saved skin under the parents.
         if (SceneManager.GetActiveScene().buildIndex != 3 && SceneManager.GetActiveScene().buildIndex != 4)
         {
             parent = GameObject.FindWithTag("SkinParent").transform;
@@ -81,6 +76,12 @@ public class ShopSystem : MonoBehaviour
                 parent2 = GameObject.FindWithTag("SkinParent2").transform;
             }
         }
+
+        CheckToBuy();
+
+        ChekShapes();
+
+        SetHoleShapes(PlayerPrefs.GetInt("CurrentHole"));
     }
 
     public void SkinDelete()
@@ -116,7 +117,7 @@ public class ShopSystem : MonoBehaviour
                             go.transform.rotation = Quaternion.Euler(39,0,0);
                         }
                         go.transform.position = WinSprite.transform.position;
-                        // Hides the win panel and the preview copy after two seconds.
+                        // Hides the win panel and removes the preview copy after two seconds.
                         StartCoroutine(offGO(winPanel, go));
                     }
 
@@ -150,7 +151,7 @@ public class ShopSystem : MonoBehaviour
     {
         yield return new WaitForSeconds(2);        
         temp.SetActive(false);
-        temp2.SetActive(false);
+        Destroy(temp2);
     }
 
     public void SetSkin2()

@@ -44,8 +44,7 @@ public class UpgradeHole : MonoBehaviour
     {
         if (buyForCrystals)
         {
-            // Strictly more than 10 is required, so exactly 10 crystals cannot pay the cost of 10.
-            if (PlayerPrefs.GetInt("crystals") > 10)
+            if (PlayerPrefs.GetInt("crystals") >= 10)
             {
                 PlayerPrefs.SetInt("crystals", PlayerPrefs.GetInt("crystals") - 10);
                 PlayerPrefs.SetFloat("sizeHole", size + 0.1f);
@@ -56,14 +55,18 @@ public class UpgradeHole : MonoBehaviour
         }
         else
         {
-            // The size grows by 0.2 right after the call, without waiting for the video result.
-            AdsManager.instance.ShowVideo(null);
+            // The size grows by 0.2 once the video has been watched to the end.
+            AdsManager.instance.ShowVideo((onComplete) =>
+            {
+                if (onComplete)
+                {
+                    PlayerPrefs.SetFloat("sizeHole", size + 0.2f);
 
-            PlayerPrefs.SetFloat("sizeHole", size + 0.2f);
+                    Start();
 
-            Start();
-
-            Admins.ads.UpdateCrystals();
+                    Admins.ads.UpdateCrystals();
+                }
+            });
         }
     }
 

@@ -169,5 +169,11 @@ public class HelperTests
         man.layer = 11;
         Host.Run(1);
         Assert.Equal(walked, man.transform.position);
+        var far = new GameObject("Far");
+        far.transform.position = new Vector3(100, 0, 0);
+        far.AddComponent<Rigidbody>().isKinematic = true;
+        far.AddComponent<IntelageMan>();
+        Host.Run(1);
+        Assert.True(far.transform.forward.x < -0.9f);
     }
 }

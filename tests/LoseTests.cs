@@ -61,17 +61,20 @@ public class LoseTests
         Assert.False(Admins.ads.loseUI.activeSelf);
     }
 
-    [Fact]
-    public void ShowAndReviveClearsTheLossAfterTheVideo()
+    [Theory]
+    [InlineData(true)] [InlineData(false)]
+    public void ShowAndReviveClearsTheLossAfterTheVideoOrShowsTheLoseScreen(bool watched)
     {
         Game.Load(1, 12, ("fakeLevel2", 3));
         Game.Contact(Game.Hole, "OnTriggerEnter", Game.InLevel("Bomb"));
         Host.Run(0.8f);
+        VoodooSauce.VideoAvailable = watched;
         Rewive.ShowAndRevive();
-        Assert.False(Admins.ads.lose);
+        VoodooSauce.VideoAvailable = true;
+        Assert.Equal(!watched, Admins.ads.lose);
         Host.Run(7);
-        Assert.False(Admins.ads.loseUI.activeSelf);
-        Assert.Empty(Game.Tagged("Bomb"));
+        Assert.Equal(!watched, Admins.ads.loseUI.activeSelf);
+        Assert.Equal(watched, Game.Tagged("Bomb").Length == 0);
     }
 
     /// <summary>Scene 1 switched to the closed version; its ObjectsCtrl restarted to read it.</summary>

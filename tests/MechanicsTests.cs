@@ -65,6 +65,9 @@ public class MechanicsTests
         Assert.Equal("1 Instance", bombVisual.GetComponent<MeshFilter>().sharedMesh.name);
         var powerVisual = Game.InLevel("Power").transform.Cast<Transform>().First(t => t.name == "PulseVisual");
         Assert.StartsWith(Admins.ads.detorMaterial.name, powerVisual.GetComponent<MeshRenderer>().sharedMaterial.name);
+        Game.Blocks[0].AddComponent<Pulse>().bigSphere = Game.Find<LevelBased>().sphere;
+        Host.Frames(2);
+        Game.NoErrors();
     }
 
     [Fact]

@@ -61,6 +61,16 @@ public class PlayTests
         Game.NoErrors();
     }
 
+    [Fact]
+    public void WinOnTheLastBigLevelPreloadsTheFirstLevelAgain()
+    {
+        Game.Load(1, 8, ("fakeLevel2", 12), ("level", 4));
+        Game.Find<AsyncArrays>().bigLevelsBB1 = Scenes.Levels.Take(5).ToArray();
+        Level.WinStart();
+        Assert.Contains(Object.FindObjectsOfType<LevelInfo>(), l => l.name == "Level2(Clone)" && l.transform.position.z > 1);
+        Game.NoErrors();
+    }
+
     [Theory]
     [InlineData(12, 4, true)] [InlineData(12, 5, false)] [InlineData(2, 5, true)] [InlineData(2, 4, false)]
     public void WinShowsTheFortuneWheelOnWheelLevels(int v, int level, bool fortune)

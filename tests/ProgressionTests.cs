@@ -56,9 +56,11 @@ public class ProgressionTests
     [Fact]
     public void MapVersionGoesThroughRestartNext2ToTheMap()
     {
-        Game.Load(1, 22, ("fakeLevel2", 5));
+        Game.Load(1, 22, ("fakeLevel2", 5), ("scene2", 3));
+        Admins.ads.li.nextSetting = true;
         Admins.ads.RestartNext();
         Assert.Equal(6, PlayerPrefs.GetInt("fakeLevel2"));
+        Assert.Equal(4, PlayerPrefs.GetInt("scene2"));
         Host.Frame();
         Assert.Equal(3, Scene);
     }

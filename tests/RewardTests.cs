@@ -78,14 +78,18 @@ public class RewardTests
         Assert.Equal(1, PlayerPrefs.GetInt("crystals"));
         Assert.Equal(2.5f, PlayerPrefs.GetFloat("sizeHole"), 4);
         Assert.Equal(2.5f, Upgrade.hole.localScale.x, 4);
-        PlayerPrefs.SetInt("crystals", 10);
+        PlayerPrefs.SetInt("crystals", 9);
         Upgrade.SizeUp(true);
-        Assert.Equal(10, PlayerPrefs.GetInt("crystals"));
+        Assert.Equal(9, PlayerPrefs.GetInt("crystals"));
+        VoodooSauce.VideoAvailable = false;
+        Upgrade.SizeUp(false);
+        VoodooSauce.VideoAvailable = true;
+        Assert.Equal(2.5f, PlayerPrefs.GetFloat("sizeHole"), 4);
         Upgrade.SizeUp(false);
         Assert.Equal(2.7f, PlayerPrefs.GetFloat("sizeHole"), 4);
         Assert.True(Game.Logged("rewarded video watched"));
         Upgrade.PlusCrystalsAd();
-        Assert.Equal(20, PlayerPrefs.GetInt("crystals"));
+        Assert.Equal(19, PlayerPrefs.GetInt("crystals"));
         Assert.True(Upgrade.upgrCrystals.interactable);
         for (int i = 0; i < 5; i++) Upgrade.SizeUp(false);
         Assert.True(Upgrade.upgrCrystals.interactable);
@@ -119,9 +123,10 @@ public class RewardTests
         Assert.Equal(0, PlayerPrefs.GetInt("vibro"));
         Assert.Same(p.soundOff, p.soundButton.sprite);
         Assert.Same(p.vibroOff, p.vibroButton.sprite);
-        Assert.True(Admins.ads.sound && Admins.ads.vibro);
+        Assert.False(Admins.ads.sound || Admins.ads.vibro);
         p.SoundChange();
         Assert.Same(p.soundOn, p.soundButton.sprite);
+        Assert.True(Admins.ads.sound);
         Game.Load(1, 12, ("sound", 0));
         Assert.False(Admins.ads.sound);
     }

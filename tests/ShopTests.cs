@@ -57,7 +57,7 @@ public class ShopTests
         var preview = Shop.WinSprite.transform.Cast<Transform>().Single();
         Host.Run(2.1f);
         Assert.False(Shop.winPanel.activeSelf);
-        Assert.False(preview.gameObject.activeSelf);
+        Assert.True(preview == null);
     }
 
     [Theory]
