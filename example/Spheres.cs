@@ -60,6 +60,7 @@ public static partial class Scenes
         cam.AddComponent<CameraShaker>();
         var follow = cam.AddComponent<ZALRODEX_Follow>();
         follow.offcet = new Vector3(0, 20, -14);
+        cam.transform.position = follow.offcet;
         Add<AdsManager>("AdsManager").buttonNoADS = Enumerable.Range(0, 2).Select(i => Go("NoAds" + i, Blank.Canvas)).ToList();
 
         var colors = Add<ZALRODEX_ManagerColor>("ManagerColor");

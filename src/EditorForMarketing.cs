@@ -56,6 +56,12 @@ public class EditorForMarketing : MonoBehaviour
 
         // Only the x scale is kept, and the hole is scaled uniformly from it.
         startSize = hole.transform.localScale.x;
+
+        // One listener writes the picked colour into the swatch chosen by OpenPicker.
+        colorPicker.onValueChanged.AddListener(color =>
+        {
+            blocks[pickID].color = color;
+        });
     }
 
     /// <summary>
@@ -213,13 +219,6 @@ public class EditorForMarketing : MonoBehaviour
             RenderSettings.fogColor = blocks[12].color;
 
         }
-
-        // Runs every frame, so one more listener is added each frame; each one writes the picked
-        // colour into the swatch chosen by OpenPicker.
-        colorPicker.onValueChanged.AddListener(color =>
-        {
-            blocks[pickID].color = color;
-        });
     }
 
     public void CMEditor(bool state)

@@ -226,11 +226,12 @@ public class ZALRODEX_GameBehavior : MonoBehaviour
         levelID = PlayerPrefs.GetInt("level_id");
         levelIDText = PlayerPrefs.GetInt("level_id_text");
 
-        // Going back below 0 wraps to the last prefab, but levelIDText may go negative and show
-        // "0" or less.
+        // Going back below 0 wraps to the last prefab, which is saved, but levelIDText may go
+        // negative and show "0" or less.
         if (levelID < 0)
         {
             levelID = (levels.Count - 1);
+            PlayerPrefs.SetInt("level_id", levelID);
         }
 
         if (currentLevel)

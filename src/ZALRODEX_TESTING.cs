@@ -211,6 +211,9 @@ public class ZALRODEX_TESTING : MonoBehaviour {
         textLevelID.text = ZALRODEX_GameBehavior.levelID.ToString();
 
         controller = ZALRODEX_GameBehavior.currentLevel.controller;
+
+        platformColor.Add(ZALRODEX_GameBehavior.currentLevel.controllerMeshColor);
+        platformColor.Add(ZALRODEX_GameBehavior.currentLevel.controllerMeshColor2);
     }
 
     public void BackLevel() {
@@ -220,6 +223,9 @@ public class ZALRODEX_TESTING : MonoBehaviour {
         textLevelID.text = ZALRODEX_GameBehavior.levelID.ToString();
 
         controller = ZALRODEX_GameBehavior.currentLevel.controller;
+
+        platformColor.Add(ZALRODEX_GameBehavior.currentLevel.controllerMeshColor);
+        platformColor.Add(ZALRODEX_GameBehavior.currentLevel.controllerMeshColor2);
     }
 
     public void ResetLevel() {
@@ -231,6 +237,9 @@ public class ZALRODEX_TESTING : MonoBehaviour {
         textColorSchemeID.text = ZALRODEX_GameBehavior.idColorScheme.ToString();
 
         controller = ZALRODEX_GameBehavior.currentLevel.controller;
+
+        platformColor.Add(ZALRODEX_GameBehavior.currentLevel.controllerMeshColor);
+        platformColor.Add(ZALRODEX_GameBehavior.currentLevel.controllerMeshColor2);
     } 
 
     public void BackColorScheme() {
@@ -252,7 +261,7 @@ public class ZALRODEX_TESTING : MonoBehaviour {
     private void Awake() {
 
         // Camera start values must be read before LateUpdate adds slider offsets to them.
-        startPosition = cameraTransform.position;
+        startPosition = cameraFollow.center;
         startRotation = cameraTransform.eulerAngles;
         startFov = mainCamera.fieldOfView;
 
@@ -289,6 +298,11 @@ public class ZALRODEX_TESTING : MonoBehaviour {
         startHoleScale = controller.scaleHole.localScale;
 
         startPositionHole = controller.bottomHole.position;
+
+        // One listener shows the picked colour on the open picker's button.
+        colorPicker.onValueChanged.AddListener(color => {
+            imageButtons[currentIDButton].color = color;
+        });
     }
 
     /// <summary>
@@ -334,10 +348,6 @@ public class ZALRODEX_TESTING : MonoBehaviour {
 
             if (currentIDButton == 0) {
 
-                colorPicker.onValueChanged.AddListener(color => {
-                    imageButtons[currentIDButton].color = color;
-                });
-
                 imageButtons[currentIDButton].color = colorPicker.CurrentColor;
 
                 // The background takes one colour on all three channels, while each platform
@@ -352,10 +362,6 @@ public class ZALRODEX_TESTING : MonoBehaviour {
 
             if(currentIDButton == 1) {
 
-                colorPicker.onValueChanged.AddListener(color => {
-                    imageButtons[currentIDButton].color = color;
-                });
-
                 imageButtons[currentIDButton].color = colorPicker.CurrentColor;
 
                 for (int i = 0; i < platformColor.Count; i++) {
@@ -366,10 +372,6 @@ public class ZALRODEX_TESTING : MonoBehaviour {
 
             if (currentIDButton == 2) {
 
-                colorPicker.onValueChanged.AddListener(color => {
-                    imageButtons[currentIDButton].color = color;
-                });
-
                 imageButtons[currentIDButton].color = colorPicker.CurrentColor;
 
                 for (int i = 0; i < platformColor.Count; i++) {
@@ -379,10 +381,6 @@ public class ZALRODEX_TESTING : MonoBehaviour {
             }
 
             if (currentIDButton == 3) {
-
-                colorPicker.onValueChanged.AddListener(color => {
-                    imageButtons[currentIDButton].color = color;
-                });
 
                 imageButtons[currentIDButton].color = colorPicker.CurrentColor;
 

@@ -7,6 +7,9 @@ using Xunit;
 public class TuningTests
 {
     static ZALRODEX_TESTING Testing => Game.Find<ZALRODEX_TESTING>();
+    /// <summary>How many listeners the picker's event holds.</summary>
+    static int Listeners(ColorPicker picker) => ((System.Collections.ICollection)typeof(UnityEngine.Events.UnityEvent<Color>)
+        .GetField("listeners", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(picker.onValueChanged)).Count;
 
     [Fact]
     public void TestingPanelStepsLevelsAndColourSchemesThroughTheGame()
@@ -21,6 +24,9 @@ public class TuningTests
         Assert.Equal("0", t.textLevelID.text);
         t.BackLevel();
         Assert.Equal("2", t.textLevelID.text);
+        t.ResetLevel();
+        t.BackLevel();
+        Assert.Equal(2, PlayerPrefs.GetInt("level_id"));
         t.ResetLevel();
         Assert.Equal("0", t.textLevelID.text);
         t.NextColorScheme();
@@ -42,10 +48,12 @@ public class TuningTests
         Host.Frame();
         Assert.Equal(Color.black, t.imageButtons[0].color);
         Assert.Equal(Color.black, t.backgroundColor[2].material.GetColor("_SpecColor"));
+        Assert.Equal(1, Listeners(t.colorPicker));
+        t.NextLevel();
         t.OpenPicker(2);
         t.colorPicker.CurrentColor = Color.blue;
         Host.Frame();
-        Assert.Equal(Color.blue, t.platformColor.Last().material.GetColor("_MidColor"));
+        Assert.Equal(Color.blue, ZALRODEX_GameBehavior.instance.currentLevel.controllerMeshColor2.material.GetColor("_MidColor"));
         Assert.Equal(Color.white, t.platformColor.Last().material.GetColor("_ColorMain"));
         t.OpenPicker(0);
         t.ResetColor();
@@ -71,6 +79,8 @@ public class TuningTests
         Assert.DoesNotContain(skins, s => s.activeSelf);
 
         t.OpenSettings();
+        Host.Frame();
+        Assert.Equal(Vector3.zero, t.cameraFollow.center);
         t.slidersCamera[0].value = 0.4f;
         t.slidersCamera[3].value = 0.4f;
         t.slidersCamera[6].value = 1;
@@ -141,6 +151,7 @@ public class TuningTests
         ed.colorPicker.CurrentColor = Color.blue;
         Host.Frame();
         Assert.Equal(Color.blue, RenderSettings.fogColor);
+        Assert.Equal(1, Listeners(ed.colorPicker));
         Assert.Equal(Color.black, ed.bg[0].material.GetColor("_ColorMain"));
         ed.OffSettings();
         Assert.False(Admins.ads.lose || ed.picker.activeSelf);
