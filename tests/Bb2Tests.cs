@@ -164,8 +164,10 @@ public class Bb2Tests
         Ads.Restart();
         Host.Frames(2);
         Assert.True(Ads.startUI.activeSelf);
+        BB2.Admins.arr = new int[3];
         Ads.RestartZero();
         Assert.False(PlayerPrefs.HasKey("crystals"));
+        Assert.Null(BB2.Admins.arr);
     }
 
     [Fact]
@@ -200,6 +202,7 @@ public class Bb2Tests
         Assert.True(Ads.sound && Ads.vibro);
         p.SoundChange(); p.VibroChange();
         Assert.Equal(0, PlayerPrefs.GetInt("sound") + PlayerPrefs.GetInt("vibro"));
+        Assert.False(Ads.sound || Ads.vibro);
         Assert.Same(p.vibroOff, p.vibroButton.sprite);
         var inside = Game.Named("Inside");
         var bomb = Game.InLevel("Bomb");

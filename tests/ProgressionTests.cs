@@ -92,8 +92,10 @@ public class ProgressionTests
     public void RestartZeroWipesThePrefs()
     {
         Game.Load(1, 2, ("fakeLevel2", 5), ("crystals", 50));
+        Admins.arr = new int[3];
         Admins.ads.RestartZero();
         Assert.False(PlayerPrefs.HasKey("crystals"));
+        Assert.Null(Admins.arr);
         Assert.Equal(0, LevelBased.level);
     }
 

@@ -237,6 +237,7 @@ namespace BB2 {
             // Wipes all saved progress, including fakeLevel2, plusScene and scene, before the
             // reload.
             PlayerPrefs.DeleteAll();
+            arr = null;
             SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
             // Runs after LoadScene is called, which is fine because the scene only swaps at the
             // end of the frame.

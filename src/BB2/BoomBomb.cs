@@ -32,8 +32,8 @@ namespace BB2
 
 
 
-            // The parent needs at least two children; the one at index 1 is flung away.
-            Transform go = transform.parent.GetChild(1);
+            // The parent's child at index 1, if it has one, is flung away.
+            Transform go = transform.parent.childCount > 1 ? transform.parent.GetChild(1) : null;
             if (go != null)
             {
 

@@ -271,7 +271,7 @@ namespace BB2 {
             loseBest.text = "Best: " + PlayerPrefs.GetFloat("bestScore");
             loseScore.text = score.ToString();
             // Cleared percentage, e.g. 15 of 20 blocks gives 75.
-            loseCleared.text = "CLEARED: " + ((currentBlock / maxBlock * 100)).ToString("#.##")+"%";
+            loseCleared.text = "CLEARED: " + ((currentBlock / maxBlock * 100)).ToString("0.##")+"%";
             PlayerPrefs.SetFloat("score", 0);
             // The lose panel is skipped if the win or lose panel is up or a win is pending after
             // the 0.7 s wait.

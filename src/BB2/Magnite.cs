@@ -29,6 +29,10 @@ namespace BB2 {
             if (rangeActive) {
                 transform.localScale = rangePower;
                 ps.SetActive(true);
+                // A new power mode restarts the timers and the particle loops of an earlier one.
+                StopAllCoroutines();
+                ps.GetComponent<ParticleSystem>().loop = true;
+                ps.transform.GetChild(0).GetComponent<ParticleSystem>().loop = true;
                 StartCoroutine(rangeOff());
                 StartCoroutine(feverSystem());
                 return;

@@ -23,7 +23,8 @@ namespace BB2 {
             }
             if (PlayerPrefs.GetInt("sound")==1) {
                 soundButton.sprite = soundOn;
-                // The stored setting is copied into Admins.ads at start for other scripts to read.
+                // The stored setting is copied into Admins.ads for other scripts to read; the toggles
+                // below keep it in step.
                 Admins.ads.sound = true;
             }
             else {
@@ -44,27 +45,27 @@ namespace BB2 {
         }
         public void SoundChange() {
             if (PlayerPrefs.GetInt("sound") ==1) {
-                // Toggling writes only PlayerPrefs and the icon; Admins.ads.sound keeps its start
-                // value until the next Start.
                 PlayerPrefs.SetInt("sound", 0);
                 soundButton.sprite = soundOff;
+                Admins.ads.sound = false;
             }
             else {
                 PlayerPrefs.SetInt("sound", 1);
                 soundButton.sprite = soundOn;
+                Admins.ads.sound = true;
             }
             soundButton.SetNativeSize();
         }
         public void VibroChange() {
             if (PlayerPrefs.GetInt("vibro") == 1) {
-                // As with sound, Admins.ads.vibro is not updated here, so haptics follow the value
-                // read at start.
                 PlayerPrefs.SetInt("vibro", 0);
                 vibroButton.sprite = vibroOff;
+                Admins.ads.vibro = false;
             }
             else {
                 PlayerPrefs.SetInt("vibro", 1);
                 vibroButton.sprite = vibroOn;
+                Admins.ads.vibro = true;
             }
             vibroButton.SetNativeSize();
         }

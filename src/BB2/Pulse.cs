@@ -86,6 +86,7 @@ namespace BB2 {
             }
             transparentGo = new GameObject();
             transparent = Instantiate(transparentGo, transform);
+            Destroy(transparentGo);
             transparent.name = "PulseVisual";
             // Sharing the parent's mesh makes the pulse copy match the object's shape.
             transparent.AddComponent<MeshFilter>().mesh = meshOfParent;
