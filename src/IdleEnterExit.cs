@@ -50,11 +50,13 @@ public class IdleEnterExit : MonoBehaviour
             GameObject part = other.transform.parent.gameObject;
             objs.Add(part);
             part.layer = LayerOnEnter;
-            // Holds at most 45 objects; the oldest is destroyed once the list exceeds that.
+            // Holds at most 45 objects; the oldest is destroyed and counted out once the list
+            // exceeds that.
             if (objs.Count > 45)
             {
                 Destroy(objs[0]);
                 objs.RemoveAt(0);
+                IdleAdmin.instance.CurrnetBlocks--;
             }
             // The setter applies the full and goal checks on every change.
             IdleAdmin.instance.CurrnetBlocks++;
@@ -76,8 +78,9 @@ public class IdleEnterExit : MonoBehaviour
             {
                 part.transform.localScale = normalSize;
             }
-            IdleAdmin.instance.CurrnetBlocks--;
-            objs.Remove(part);
+            // Only a held object counts out; those thrown out by HoleBang were counted out there.
+            if (objs.Remove(part))
+                IdleAdmin.instance.CurrnetBlocks--;
             part.layer = LayerOnExit;
         }
     }

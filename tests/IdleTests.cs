@@ -96,6 +96,9 @@ public class IdleTests
         hole.HoleBang(bomb);
         Assert.All(cubes, c => Assert.True(c.tag == "Player" && c.layer == 27 && c.GetComponent<Rigidbody>().velocity.y == 30));
         Assert.Equal("0/15", Admin.countText.text);
+        Game.Contact(hole.gameObject, "OnTriggerEnter", Change(Cube()));
+        foreach (var c in cubes) Game.Contact(hole.gameObject, "OnTriggerExit", Change(c));
+        Assert.Equal("1/15", Admin.countText.text);
         Host.Frame();
         Assert.True(bomb == null);
     }
