@@ -510,17 +510,17 @@ public class Admins : MonoBehaviour
             PlayerPrefs.SetInt("scene", 0);
         }
 
-        int q = PlayerPrefs.GetInt("scene");
+        int scene = PlayerPrefs.GetInt("scene");
 
         // Every 9 levels a new scene is picked. Example: level 18 with plusScene 1 gives scene2 =
         // 18/9 + 1 = 3. Block colours are also cleared so they are rolled again.
         if ((PlayerPrefs.GetInt("level") % 9 == 0) && (GameController.gameController.version != Vers.revolution))
         {
             arr = null;
-            q = PlayerPrefs.GetInt("level") / 9;
-            PlayerPrefs.SetInt("scene2", q + plusScene);
-            q = PlayerPrefs.GetInt("fakeLevel2") / 9;
-            PlayerPrefs.SetInt("scene", q + plusScene);
+            scene = PlayerPrefs.GetInt("level") / 9;
+            PlayerPrefs.SetInt("scene2", scene + plusScene);
+            scene = PlayerPrefs.GetInt("fakeLevel2") / 9;
+            PlayerPrefs.SetInt("scene", scene + plusScene);
         }
 
         if(GameController.gameController.version == Vers.revolution && li.nextSetting){
@@ -535,7 +535,7 @@ public class Admins : MonoBehaviour
         if (PlayerPrefs.GetInt("scene2") > 12)
         {
             PlayerPrefs.SetInt("scene2", 0);
-            q = 0;
+            scene = 0;
         }
 
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
@@ -583,21 +583,21 @@ public class Admins : MonoBehaviour
             PlayerPrefs.SetInt("scene", 0);
         }
 
-        int q = PlayerPrefs.GetInt("scene");
+        int scene = PlayerPrefs.GetInt("scene");
 
         if ((PlayerPrefs.GetInt("level") % 9 == 0) && (GameController.gameController.version != Vers.revolution))
         {
             arr = null;
-            q = PlayerPrefs.GetInt("level") / 9;
-            PlayerPrefs.SetInt("scene2", q + plusScene);
-            q = PlayerPrefs.GetInt("fakeLevel2") / 9;
-            PlayerPrefs.SetInt("scene", q + plusScene);
+            scene = PlayerPrefs.GetInt("level") / 9;
+            PlayerPrefs.SetInt("scene2", scene + plusScene);
+            scene = PlayerPrefs.GetInt("fakeLevel2") / 9;
+            PlayerPrefs.SetInt("scene", scene + plusScene);
         }
 
         if (PlayerPrefs.GetInt("scene2") > 12)
         {
             PlayerPrefs.SetInt("scene2", 0);
-            q = 0;
+            scene = 0;
         }
 
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
@@ -633,21 +633,21 @@ public class Admins : MonoBehaviour
         {
             PlayerPrefs.SetInt("scene", 0);
         }
-        int q = PlayerPrefs.GetInt("scene");
+        int scene = PlayerPrefs.GetInt("scene");
 
         if ((PlayerPrefs.GetInt("level") % 9 == 0) && (GameController.gameController.version != Vers.revolution))
         {
             arr = null;
-            q = PlayerPrefs.GetInt("level") / 9;
-            PlayerPrefs.SetInt("scene2", q + plusScene);
-            q = PlayerPrefs.GetInt("fakeLevel2") / 9;
-            PlayerPrefs.SetInt("scene", q + plusScene);
+            scene = PlayerPrefs.GetInt("level") / 9;
+            PlayerPrefs.SetInt("scene2", scene + plusScene);
+            scene = PlayerPrefs.GetInt("fakeLevel2") / 9;
+            PlayerPrefs.SetInt("scene", scene + plusScene);
         }
 
         if (PlayerPrefs.GetInt("scene2") > 12)
         {
             PlayerPrefs.SetInt("scene2", 0);
-            q = 0;
+            scene = 0;
         }
 
         if (GameController.gameController.version == Vers.revolution && li.nextSetting)

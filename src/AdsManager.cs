@@ -39,7 +39,7 @@ public class AdsManager : MonoBehaviour, IPurchaseDelegate
     public List<GameObject> buttonNoADS;
     static float time;
     string hole;
-    int cashId;
+    int holeShapeId;
     public static event Action<float> MyBannerDisplayedCallback;
 
 
@@ -136,21 +136,21 @@ public class AdsManager : MonoBehaviour, IPurchaseDelegate
         // happen only once.
         if (PlayerPrefs.GetInt("v") == 5)
         {
-            int q = PlayerPrefs.GetInt("fakeLevel2");
+            int fakeLevel = PlayerPrefs.GetInt("fakeLevel2");
             if (!PlayerPrefs.HasKey("smena"))
             {
-                if (q == 5)
+                if (fakeLevel == 5)
                 {
                     
                     VoodooSauce.SetInterstitialAdsDisplayConditions(60, 60, 3);
                 }
-                if (q > 10)
+                if (fakeLevel > 10)
                 {
                     PlayerPrefs.SetInt("smena", 0);
                     VoodooSauce.SetInterstitialAdsDisplayConditions(30, 30, 3);
                 }
             }
-            if (q > 5)
+            if (fakeLevel > 5)
             {
                 VoodooSauce.ShowInterstitial();
             }
@@ -217,15 +217,15 @@ public class AdsManager : MonoBehaviour, IPurchaseDelegate
     {
         isPurch = false;
         hole = productIDHoles[id];
-        // cashId is 1-based, so index 0 becomes shape 1 for SetHoleShapes.
-        cashId = id + 1;
+        // holeShapeId is 1-based, so index 0 becomes shape 1 for SetHoleShapes.
+        holeShapeId = id + 1;
         VoodooSauce.Purchase(hole);
     }
 
     public void BuyAllHoles()
     {
         isPurch = false;
-        // hole and cashId stay set from the last purchase; a reply for a different product does
+        // hole and holeShapeId stay set from the last purchase; a reply for a different product does
         // not match the hole branch.
         VoodooSauce.Purchase("com.lantavik.blocksbuster.allholes");
     }
@@ -295,7 +295,7 @@ public class AdsManager : MonoBehaviour, IPurchaseDelegate
                 {
                     PlayerPrefs.SetInt(hole, 1);
                     ShopSystem h = FindObjectOfType<ShopSystem>();
-                    h.SetHoleShapes(cashId);
+                    h.SetHoleShapes(holeShapeId);
                     h.ChekShapes();
                     isPurch = true;
                 }

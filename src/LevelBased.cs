@@ -90,7 +90,7 @@ public class LevelBased : MonoBehaviour
 
     MeshFilter mf;
     private bool moveCamPar = false;
-    float z;
+    float planeSpacing;
 
     public MeshRenderer planeMR;
     public MeshRenderer pipeMR;
@@ -126,7 +126,7 @@ public class LevelBased : MonoBehaviour
     }
     void Start()
     {
-        z = Vector3.Distance(plane1.position, plane2.position);
+        planeSpacing = Vector3.Distance(plane1.position, plane2.position);
 
         if (!PlayerPrefs.HasKey("crystals"))
         {
@@ -805,9 +805,9 @@ public class LevelBased : MonoBehaviour
                         levelPrefab = Instantiate(Resources.Load("LevelPrefabs/blocksbuster levelsOld/" + AsyncArrays.async.oldBase[NextLevel]) as GameObject);
                     }
                 }
-                // The next level is placed one plane-spacing (z, measured between plane1 and
-                // plane2 in Start) further along, where the camera animation moves to.
-                levelPrefab.transform.position = new Vector3(levelPrefab.transform.position.x, levelPrefab.transform.position.y, levelPrefab.transform.position.z + z);
+                // The next level is placed one planeSpacing (measured between plane1 and plane2 in
+                // Start) further along, where the camera animation moves to.
+                levelPrefab.transform.position = new Vector3(levelPrefab.transform.position.x, levelPrefab.transform.position.y, levelPrefab.transform.position.z + planeSpacing);
 
                 foreach (var d in levelPrefab.GetComponentsInChildren<ParticleSystem>())
                 {

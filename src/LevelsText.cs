@@ -11,27 +11,27 @@ public class LevelsText : MonoBehaviour
 
     private void Awake()
     {
-        int index = 0;
+        int page = 0;
         int i = 0;
 
         // Steps once per level up to fakeLevel2, starting a new page of nine after nine steps;
-        // with fakeLevel2 = 20, index ends at 2, so labels read 19 to 27.
+        // with fakeLevel2 = 20, page ends at 2, so labels read 19 to 27.
         for (int k2 = 0; k2 < PlayerPrefs.GetInt("fakeLevel2"); k2++)
         {
             if (i > 8) {
-                index++;
+                page++;
                 i = 0;
             }
             i++;
         }
         for (int k = 0; k < tm.Length; k++)
         {
-            tm[k].text = (k + 1 + (9*index)).ToString();
+            tm[k].text = (k + 1 + (9*page)).ToString();
             if (tm[k].text == PlayerPrefs.GetInt("fakeLevel2").ToString())
             {
                 // Stays at the last matching marker; if no label matches, index keeps its
                 // inspector value.
-                this.index = k;
+                index = k;
             }
         }
     }

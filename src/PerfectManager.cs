@@ -45,9 +45,9 @@ public class PerfectManager : MonoBehaviour {
 
         // The threshold is drawn anew on each call. The float range 5 to 12 is truncated, so it is
         // mostly 5 to 11, and count must exceed it, which needs at least 6 quick hits.
-        int id = (int)Random.Range(perfectZone.x, perfectZone.y);
+        int threshold = (int)Random.Range(perfectZone.x, perfectZone.y);
   
-        if (count > id) {
+        if (count > threshold) {
             ShowText();
             count = 0;
             time = 0f;

@@ -147,11 +147,11 @@ public class ShopSystem : MonoBehaviour
         go.transform.position = winFortune.transform.position;       
     }
 
-    IEnumerator offGO(GameObject temp, GameObject temp2)
+    IEnumerator offGO(GameObject panel, GameObject preview)
     {
         yield return new WaitForSeconds(2);        
-        temp.SetActive(false);
-        Destroy(temp2);
+        panel.SetActive(false);
+        Destroy(preview);
     }
 
     public void SetSkin2()

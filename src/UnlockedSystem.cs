@@ -23,7 +23,7 @@ public class UnlockedSystem : MonoBehaviour
     void Start()
     {
         if (!PlayerPrefs.HasKey("unlockS")) PlayerPrefs.SetInt("unlockS", 0);
-        int sdf = PlayerPrefs.GetInt("unlockS");
+        int unlockIndex = PlayerPrefs.GetInt("unlockS");
         // An index past the end of the level arrays throws, which the catch turns into hiding the
         // panel once all unlocks are shown.
         try
@@ -32,12 +32,12 @@ public class UnlockedSystem : MonoBehaviour
             {
                 // Only the revolution version compares against the countdown level; the bb2 test
                 // is always true inside this branch.
-                if (level[sdf] == FindObjectOfType<CountDownSystem>().stupen && GameController.gameController.version != Vers.bb2)
+                if (level[unlockIndex] == FindObjectOfType<CountDownSystem>().stupen && GameController.gameController.version != Vers.bb2)
                 {
                     systema.SetActive(true);
-                    whatIsUnlocked.text = unlcokName[sdf];
-                    currentUnlock.sprite = spriteUnlock[sdf];
-                    PlayerPrefs.SetInt("unlockS", sdf + 1);
+                    whatIsUnlocked.text = unlcokName[unlockIndex];
+                    currentUnlock.sprite = spriteUnlock[unlockIndex];
+                    PlayerPrefs.SetInt("unlockS", unlockIndex + 1);
                 }
                 else
                 {
@@ -47,12 +47,12 @@ public class UnlockedSystem : MonoBehaviour
             else if (GameController.gameController.version == Vers.newVers)
             {
                 // The newVers version compares against the stored fakeLevel2 with its own arrays.
-                if (level2[sdf] == PlayerPrefs.GetInt("fakeLevel2"))
+                if (level2[unlockIndex] == PlayerPrefs.GetInt("fakeLevel2"))
                 {
                     systema.SetActive(true);
-                    whatIsUnlocked.text = unlcokName2[sdf];
-                    currentUnlock.sprite = spriteUnlock2[sdf];
-                    PlayerPrefs.SetInt("unlockS", sdf + 1);
+                    whatIsUnlocked.text = unlcokName2[unlockIndex];
+                    currentUnlock.sprite = spriteUnlock2[unlockIndex];
+                    PlayerPrefs.SetInt("unlockS", unlockIndex + 1);
                 }
                 else
                 {
