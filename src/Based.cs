@@ -44,7 +44,6 @@ public class Based : MonoBehaviour
 			if (other.tag == "Bomb") {
 				Destroy (other.gameObject);
 			TapticManager.Notification (NotificationFeedback.Error);
-				Rewive rv = FindObjectOfType<Rewive> ();
 				CameraShaker.Instance.ShakeOnce (3f, 2f, 0.1f, 1f);
 				oneShake = true;
 				Debug.LogError ("Lose");

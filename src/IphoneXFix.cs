@@ -17,7 +17,7 @@ public class IphoneXFix : MonoBehaviour {
     {
         // Only screens taller than twice their width (for example 2436 by 1125, about 2.17) get
         // the insets. Other screens keep the layout as authored.
-        if ((float)Screen.height / (float)Screen.width > 2)
+        if ((float)Screen.height / Screen.width > 2)
         {
             uiMargins.offsetMax = new Vector2(0, -marginTop);
             uiMargins.offsetMin= new Vector2(0, marginBottom);

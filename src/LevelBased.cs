@@ -258,8 +258,7 @@ public class LevelBased : MonoBehaviour
         // maxBlock keeps the starting count for the cleared-percentage figure.
         count = GameObject.FindGameObjectsWithTag("Player").Length;
         maxBlock = count;
-        // scale is never assigned in the shown code, so it stays zero, and scaleX2 and sa are both
-        // zero as well.
+        // scale is never assigned, so it stays zero, and scaleX2 and sa are both zero as well.
         scaleX2 = scale * 1.5f;
         sa = scale;
         particlePos = new Vector3(0, -1, 0);
@@ -495,7 +494,7 @@ public class LevelBased : MonoBehaviour
 
                         if (GameController.gameController.version != Vers.bb2)
                         {
-                            ParticleSystem particlesForBlock = Instantiate(ps, transform) as ParticleSystem;
+                            ParticleSystem particlesForBlock = Instantiate(ps, transform);
                             if (other.tag != "power")
                             {
                                 particlesForBlock.GetComponent<ParticleSystemRenderer>().material = other.GetComponent<MeshRenderer>().material;
@@ -661,7 +660,7 @@ public class LevelBased : MonoBehaviour
             if (GameController.gameController.version != Vers.bb1Closed)
             {
                 CubeAdd();
-                currentBlock = (float)currentBlock + 1;
+                currentBlock = currentBlock + 1;
                 count = count - 1;
                 revCount++;
                 // Objects on layer 15 stay active after scoring. Every other cube is hidden.

@@ -93,7 +93,7 @@ public class ObjectsCtrl : MonoBehaviour
             // Keeps at most 120 collected objects alive by destroying the oldest.
             if (objs.Count > 120)
             {
-                Destroy(objs[0].gameObject);
+                Destroy(objs[0]);
                 objs.RemoveAt(0);
             }
             other.transform.parent.localScale *= 0.88f;

@@ -49,8 +49,7 @@ public class PanelUI : MonoBehaviour
 
     private void Update()
     {
-        // Eases the bar toward currentBlock / maxBlock; if both fields are ints the ratio is
-        // truncated to 0 or 1.
+        // Eases the bar toward the cleared share, currentBlock / maxBlock.
         sl.fillAmount = Mathf.Lerp(sl.fillAmount, lb.currentBlock / lb.maxBlock, Time.deltaTime * 7);
     }
 }
