@@ -36,7 +36,7 @@ public class EditorForMarketing : MonoBehaviour
     public MeshRenderer[] pipe;
     public MeshRenderer[] bg;
 
-    Material planeMer;
+    Material planeMat;
     Material pipeMat;
     Material bgMat;
 
@@ -72,7 +72,7 @@ public class EditorForMarketing : MonoBehaviour
     {
         for (int i = 0; i < plane.Length; i++)
         {
-            plane[i].material = planeMer;
+            plane[i].material = planeMat;
         }
 
         for (int i = 0; i < pipe.Length; i++)
@@ -96,7 +96,7 @@ public class EditorForMarketing : MonoBehaviour
     {
         // New materials take only the shader, so their colour values start at the shader defaults
         // until Update writes the block colours into them.
-        planeMer = new Material(plane[0].material.shader);
+        planeMat = new Material(plane[0].material.shader);
         pipeMat = new Material(pipe[0].material.shader);
         bgMat = new Material(bg[0].material.shader);
 
@@ -143,7 +143,7 @@ public class EditorForMarketing : MonoBehaviour
             // Must run after the swatches have read plane, pipe and bg colours, because it
             // replaces those materials.
             OpenColorist();
-            picker.gameObject.SetActive(true);
+            picker.SetActive(true);
         }
 
         // Uses id as a swatch index, so blocks needs more entries than the highest menu id passed
@@ -234,7 +234,7 @@ public class EditorForMarketing : MonoBehaviour
         {
             menu[i].SetActive(false);
         }
-        picker.gameObject.SetActive(false);
+        picker.SetActive(false);
         Admins.ads.lose = false;
     }
 

@@ -27,11 +27,11 @@ public class ZALRODEX_ChildInstantiate : MonoBehaviour
             for (int i = 0; i < listObjects.Count; i++)
             {
 
-                var tempOBJ  = Instantiate(instantiateObject, listObjects[i].transform).transform;
+                var copy = Instantiate(instantiateObject, listObjects[i].transform).transform;
                 // Instantiate already parented the copy; this keeps the parent and resets the
                 // position to the parent's origin.
-                tempOBJ.transform.parent = listObjects[i].transform;
-                tempOBJ.transform.localPosition = Vector3.zero;
+                copy.parent = listObjects[i].transform;
+                copy.localPosition = Vector3.zero;
 
 
             }

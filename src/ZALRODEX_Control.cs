@@ -230,7 +230,7 @@ public class ZALRODEX_Control : MonoBehaviour
 
             // Shrinks by a random 0..0.45 of its x scale; spheres already smaller than 0.45 can
             // come out with a negative or zero scale.
-            float randomScaleChange = Random.Range(other.transform.localScale.x - 0.45f, other.transform.localScale.x - 0f);
+            float randomScaleChange = Random.Range(other.transform.localScale.x - 0.45f, other.transform.localScale.x);
             other.transform.localScale = new Vector3(randomScaleChange, randomScaleChange, randomScaleChange);
 
             spheres.Add(other.GetComponent<ZALRODEX_Sphere>());

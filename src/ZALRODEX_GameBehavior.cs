@@ -141,8 +141,7 @@ public class ZALRODEX_GameBehavior : MonoBehaviour
     {
         if (onEnableTimer)
         {
-            if (time >= 1
-                )
+            if (time >= 1)
             {
                 Effect();
 
@@ -265,14 +264,12 @@ public class ZALRODEX_GameBehavior : MonoBehaviour
             idColorScheme = (managerColor.colors.Count - 1);
         }
 
-        int a = idColorScheme;
-
-        managerColor.ColorSet(a);
+        managerColor.ColorSet(idColorScheme);
 
         // Both hole meshes take the scheme's hole material so they match the newly applied
         // colours.
-        currentLevel.controllerMeshColor.material = managerColor.colors[a].colorHole;
-        currentLevel.controllerMeshColor2.material = managerColor.colors[a].colorHole;
+        currentLevel.controllerMeshColor.material = managerColor.colors[idColorScheme].colorHole;
+        currentLevel.controllerMeshColor2.material = managerColor.colors[idColorScheme].colorHole;
     }
 
     public void BackColorScheme()
@@ -289,12 +286,10 @@ public class ZALRODEX_GameBehavior : MonoBehaviour
             idColorScheme = (managerColor.colors.Count - 1);
         }
 
-        int a = idColorScheme;
+        managerColor.ColorSet(idColorScheme);
 
-        managerColor.ColorSet(a);
-
-        currentLevel.controllerMeshColor.material = managerColor.colors[a].colorHole;
-        currentLevel.controllerMeshColor2.material = managerColor.colors[a].colorHole;
+        currentLevel.controllerMeshColor.material = managerColor.colors[idColorScheme].colorHole;
+        currentLevel.controllerMeshColor2.material = managerColor.colors[idColorScheme].colorHole;
     }
 
     void Effect()
@@ -314,18 +309,17 @@ public class ZALRODEX_GameBehavior : MonoBehaviour
     {
         if (onEnable)
         {
-            currentLevel = Instantiate(levels[levelID]) as ZALRODEX_Level;
+            currentLevel = Instantiate(levels[levelID]);
             countLevelBlock = currentLevel.spheres.Count;
 
             // Each load picks a random colour scheme; the upper bound of Random.Range is exclusive
             // for ints, so every index is valid.
-            int a = Random.Range(0, managerColor.colors.Count);
-            idColorScheme = a;
+            idColorScheme = Random.Range(0, managerColor.colors.Count);
 
-            managerColor.ColorSet(a);
+            managerColor.ColorSet(idColorScheme);
 
-            currentLevel.controllerMeshColor.material = managerColor.colors[a].colorHole;
-            currentLevel.controllerMeshColor2.material = managerColor.colors[a].colorHole;
+            currentLevel.controllerMeshColor.material = managerColor.colors[idColorScheme].colorHole;
+            currentLevel.controllerMeshColor2.material = managerColor.colors[idColorScheme].colorHole;
         }
     }
 
@@ -342,10 +336,10 @@ public class ZALRODEX_GameBehavior : MonoBehaviour
 			Cursor.visible = false;
 		}
 
-		sliderLevel.value = (float)currentCountLevelBlock;
+		sliderLevel.value = currentCountLevelBlock;
         // Percent is truncated: 7 of 9 spheres gives 77.7, shown as "77%". A level with zero
         // spheres divides by zero.
-        procent.text = ((int)((float)currentCountLevelBlock / ((float)currentLevel.spheres.Count)*100)).ToString() + "%";
+        procent.text = ((int)((float)currentCountLevelBlock / currentLevel.spheres.Count * 100)).ToString() + "%";
 
         if(gameState != GameState.Game)
         {
@@ -454,7 +448,7 @@ public class ZALRODEX_GameBehavior : MonoBehaviour
         {
             VoodooSauce.OnGameFinished(currentCountLevelBlock);
 
-            loseProcent.text = ((int)((float)currentCountLevelBlock / ((float)currentLevel.spheres.Count) * 100)).ToString() + "% Completed!";
+            loseProcent.text = ((int)((float)currentCountLevelBlock / currentLevel.spheres.Count * 100)).ToString() + "% Completed!";
 
             gameState = GameState.Death;
 

@@ -67,11 +67,11 @@ public class ZALRODEX_GenerationDefuldLevel : MonoBehaviour
                 {
                     // The bomb prefab takes the marker's position, rotation and scale; in edit
                     // mode Destroy is not allowed, so the marker may remain.
-                    GameObject temp = Instantiate(bomb, parent);
+                    GameObject newBomb = Instantiate(bomb, parent);
 
-                    temp.transform.position = child.transform.position;
-                    temp.transform.eulerAngles = child.transform.eulerAngles;
-                    temp.transform.localScale = child.transform.localScale;
+                    newBomb.transform.position = child.transform.position;
+                    newBomb.transform.eulerAngles = child.transform.eulerAngles;
+                    newBomb.transform.localScale = child.transform.localScale;
 
                     Destroy(child.gameObject);
                 }

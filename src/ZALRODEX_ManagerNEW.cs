@@ -29,8 +29,7 @@ public class ZALRODEX_ManagerNEW : MonoBehaviour
     void LateUpdate(){
 
 
-        // For 30 of 120 blocks this shows 25%; if both counts are integers, the division truncates
-        // to 0 before the multiply.
+        // For 30 of 120 blocks this shows 25%.
         textProcent.text = ((int)((levelBased.currentBlock / levelBased.maxBlock)*100)).ToString() + "%";
 
     }

@@ -9,10 +9,10 @@ public class ZALRODEX_Sphere : MonoBehaviour
 
     bool onColor;
 
-    Color color1, color2, color3;
-    Color color11, color22, color33;
+    Color destroyMain, destroyMid, destroySpec;
+    Color startMain, startMid, startSpec;
 
-    ZALRODEX_GameBehavior ZALRODEX_Controll;
+    ZALRODEX_GameBehavior game;
 
     bool onDeath;
     private void Awake()
@@ -24,17 +24,17 @@ public class ZALRODEX_Sphere : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        ZALRODEX_Controll = ZALRODEX_GameBehavior.instance;
+        game = ZALRODEX_GameBehavior.instance;
 
-        color1 = ZALRODEX_Controll.materialDestroy.GetColor("_ColorMain");
-        color2 = ZALRODEX_Controll.materialDestroy.GetColor("_MidColor");
-        color3 = ZALRODEX_Controll.materialDestroy.GetColor("_SpecColor");
+        destroyMain = game.materialDestroy.GetColor("_ColorMain");
+        destroyMid = game.materialDestroy.GetColor("_MidColor");
+        destroySpec = game.materialDestroy.GetColor("_SpecColor");
 
         // Start values are read from the instance material, which creates a per-sphere material
         // copy.
-        color11 = meshRenderer.material.GetColor("_ColorMain");
-        color22 = meshRenderer.material.GetColor("_MidColor");
-        color33 = meshRenderer.material.GetColor("_SpecColor");
+        startMain = meshRenderer.material.GetColor("_ColorMain");
+        startMid = meshRenderer.material.GetColor("_MidColor");
+        startSpec = meshRenderer.material.GetColor("_SpecColor");
     }
 
     float time;
@@ -43,9 +43,9 @@ public class ZALRODEX_Sphere : MonoBehaviour
     {
         if (onColor)
         {
-            meshRenderer.material.SetColor("_ColorMain", Color.Lerp(color11, color1, time));
-            meshRenderer.material.SetColor("_MidColor", Color.Lerp(color22, color2, time));
-            meshRenderer.material.SetColor("_SpecColor", Color.Lerp(color33, color3, time));
+            meshRenderer.material.SetColor("_ColorMain", Color.Lerp(startMain, destroyMain, time));
+            meshRenderer.material.SetColor("_MidColor", Color.Lerp(startMid, destroyMid, time));
+            meshRenderer.material.SetColor("_SpecColor", Color.Lerp(startSpec, destroySpec, time));
 
             time += Time.deltaTime * 3;
         }

@@ -250,8 +250,7 @@ public class ZALRODEX_TESTING : MonoBehaviour {
 
     }
 
-    public
-        void NextColorScheme() {
+    public void NextColorScheme() {
 
         ZALRODEX_GameBehavior.NextColorScheme();
 
