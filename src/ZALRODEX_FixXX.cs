@@ -24,8 +24,8 @@ public class ZALRODEX_FixXX : MonoBehaviour
 
     public void UpdateMargins()
     {
-        // Float casts keep the ratio exact; 2400/1080 is about 2.22, which counts as tall.
-        if ((float)Screen.height / (float)Screen.width > 2)
+        // The float cast keeps the ratio exact; 2400/1080 is about 2.22, which counts as tall.
+        if ((float)Screen.height / Screen.width > 2)
         {
             distance =1.15f;
         }

@@ -43,7 +43,7 @@ public class ZALRODEX_Follow : MonoBehaviour {
 
     public void UpdateMargins() {
         // Screens taller than twice their width add 0.18 to the distance multiplier.
-        if ((float)Screen.height / (float)Screen.width > 2) {
+        if ((float)Screen.height / Screen.width > 2) {
             distanceMargins = 0.18f;
         } else {
             distanceMargins = 0f;
