@@ -196,7 +196,7 @@ namespace BB2 {
             if (page == 1) {
                 posPage = firstPage;
                 
-            }else    if (page == 2) {
+            } else if (page == 2) {
                 posPage = secondPage;
                 leftArrow.SetActive(true);
             } else if (page == 3) {
@@ -267,7 +267,7 @@ namespace BB2 {
             }
          
 
-               PlayerPrefs.SetInt("level",LevelBased.level);
+            PlayerPrefs.SetInt("level", LevelBased.level);
             // Wraps around once the level goes past levels, so levels is the last valid index.
             if (LevelBased.level > LevelBased.levels) {
                 LevelBased.level = 0;
@@ -280,7 +280,7 @@ namespace BB2 {
             
        
 
-            int scene =    PlayerPrefs.GetInt("scene");
+            int scene = PlayerPrefs.GetInt("scene");
 
             // A new world starts every 9 levels. For example, level 18 gives scene 2, or 3 when
             // plusScene is 1. Level 0 also passes this check, so a wrap sets the scene back to

@@ -29,11 +29,11 @@ namespace BB2 {
                 other.transform.parent.gameObject.layer = LayerOnEnter;
             }
             else if (other.gameObject.tag == "Bomb") {
-                    other.gameObject.layer = LayerOnEnter;
-                    other.gameObject.GetComponent<Rigidbody>().isKinematic = false;
-                    // A bomb is released from its parent and made dynamic so it falls freely once
-                    // it enters.
-                    other.gameObject.transform.SetParent(null);
+                other.gameObject.layer = LayerOnEnter;
+                other.gameObject.GetComponent<Rigidbody>().isKinematic = false;
+                // A bomb is released from its parent and made dynamic so it falls freely once it
+                // enters.
+                other.gameObject.transform.SetParent(null);
             }
             else if (other.gameObject.tag == "Player" && other.transform.childCount == 0) {
                 other.gameObject.layer = LayerOnEnter;
@@ -51,7 +51,7 @@ namespace BB2 {
                 other.transform.parent.gameObject.layer = LayerOnExit;
             }
             else if (other.gameObject.tag == "Bomb") {
-                    other.gameObject.layer = LayerOnExit;
+                other.gameObject.layer = LayerOnExit;
             }else if(other.gameObject.tag == "Player" && other.transform.childCount == 0) {
                 other.gameObject.layer = LayerOnExit;
             }

@@ -41,7 +41,7 @@ namespace BB2 {
                 skin = Instantiate(skins[PlayerPrefs.GetInt("selectSkinId")], parent);
                 
             }
-            for (int  i = 0;  i < buy.Length;  i++)
+            for (int i = 0; i < buy.Length; i++)
             {
                 
                 // Presence of the key counts as owned, whatever its value.
