@@ -33,17 +33,17 @@ namespace BB2
 
 
             // The parent's child at index 1, if it has one, is flung away.
-            Transform go = transform.parent.childCount > 1 ? transform.parent.GetChild(1) : null;
-            if (go != null)
+            Transform child = transform.parent.childCount > 1 ? transform.parent.GetChild(1) : null;
+            if (child != null)
             {
 
 
-                Vector3 v = go.transform.position - transform.position;
+                Vector3 v = child.position - transform.position;
                 // Unit direction from the blast centre; a zero distance would give NaN.
                 Vector3 forceDir = v / v.magnitude;
                 // Unparented first, so destroying the bomb's parent later leaves it alive.
-                go.transform.SetParent(null);
-                go.gameObject.AddComponent<Rigidbody>().AddForce(forceDir * 13f, ForceMode.Impulse);
+                child.SetParent(null);
+                child.gameObject.AddComponent<Rigidbody>().AddForce(forceDir * 13f, ForceMode.Impulse);
             }
             Instantiate(ps, transform.parent.position, Quaternion.identity);
         }

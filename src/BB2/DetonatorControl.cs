@@ -24,14 +24,14 @@ namespace BB2 {
         /// </summary>
         public void GetPoints() => GetPoints(li.pointsParent, li.rb);
 
-        protected void GetPoints(GameObject dotsPar, Rigidbody body) {
+        protected void GetPoints(GameObject pointsParent, Rigidbody body) {
             // GetComponentsInChildren includes the parent's own transform at index 0, so waypoints
             // start at index 1.
-            points = dotsPar.transform.GetComponentsInChildren<Transform>();
+            points = pointsParent.transform.GetComponentsInChildren<Transform>();
             rb = body;
             
             direction = points[pointIndex].transform.position - rb.transform.position;
-            direction = direction / (direction).magnitude;
+            direction = direction / direction.magnitude;
             direction = direction.normalized;
             directionCurr = direction;
         }
@@ -42,7 +42,7 @@ namespace BB2 {
                 // Direction to the current waypoint is recomputed every frame because the body
                 // moves.
                 direction = points[pointIndex].transform.position - rb.transform.position;
-                direction = direction / (direction).magnitude;
+                direction = direction / direction.magnitude;
                 direction = direction.normalized;
                 if(Vector3.Distance(rb.transform.position, points[pointIndex].transform.position) < 0.7f) {
                     pointIndex++;

@@ -67,7 +67,7 @@ namespace BB2 {
         private MeshFilter mf;
         bool moveCamPar;
         bool sc = true;
-        private float z;
+        private float planeSpacing;
         private Coroutine sCorutine;
         private int rangeCube;
         bool rangeModeActive;
@@ -84,8 +84,7 @@ namespace BB2 {
         }
         // Start is called before the first frame update
         void Start() {
-            // Distance between the two planes is stored in z.
-            z = Vector3.Distance(plane1.position, plane2.position);
+            planeSpacing = Vector3.Distance(plane1.position, plane2.position);
             studyCount = studyLevels.Length;
             if (!PlayerPrefs.HasKey("crystals")) {
                 PlayerPrefs.SetInt("crystals", 0);
@@ -109,17 +108,17 @@ namespace BB2 {
                 unitaz.SetActive(true);
                 standardHole.SetActive(false);
             }
-            GameObject b = null;
+            GameObject levelPrefab = null;
             // The study level is chosen while fakeLevel2 minus one is below the study level count;
             // it is indexed by level, so level must also be within studyLevels.
             if (PlayerPrefs.GetInt("fakeLevel2") - 1 < studyLevels.Length) {
-                b = Instantiate(studyLevels[level]);
+                levelPrefab = Instantiate(studyLevels[level]);
             }
             else if (level < levelPrefabs.Length) {
-                b = Instantiate(levelPrefabs[level]);
+                levelPrefab = Instantiate(levelPrefabs[level]);
             }
-            // b stays null if neither branch ran, and this line would then fail.
-            li = b.GetComponent<LevelInfo>();
+            // levelPrefab stays null if neither branch ran, and this line would then fail.
+            li = levelPrefab.GetComponent<LevelInfo>();
             for (int i = 0; i < polya.Length; i++) {
                 polya[i].material = li.ringColor;
             }
@@ -149,9 +148,9 @@ namespace BB2 {
             // instantiation.
             FindObjectOfType<Magnite>().Init();
 
-            GameObject pp = GameObject.FindGameObjectWithTag("power");
-            if (pp != null) {
-                pp.AddComponent<Pulse>();
+            GameObject power = GameObject.FindGameObjectWithTag("power");
+            if (power != null) {
+                power.AddComponent<Pulse>();
             }
             maxBlock = count;
             scaleX2 = scale * 1.5f;
@@ -230,17 +229,17 @@ namespace BB2 {
                 // capping particle count; coins, bombs and power always spawn one.
                 if (transform.childCount < 6 || other.tag == "coin" ||
                     other.tag == "Bomb" || other.tag == "power") {
-                    ParticleSystem b = Instantiate(ps, transform);
+                    ParticleSystem particlesForBlock = Instantiate(ps, transform);
                     if (other.tag != "power") {
-                        b.GetComponent<ParticleSystemRenderer>().material = other.GetComponent<MeshRenderer>().material;
+                        particlesForBlock.GetComponent<ParticleSystemRenderer>().material = other.GetComponent<MeshRenderer>().material;
                     }
                     else {
                         // The power object takes its colour from its first child's renderer, so
                         // that child must have a MeshRenderer.
-                        b.GetComponent<ParticleSystemRenderer>().material =
+                        particlesForBlock.GetComponent<ParticleSystemRenderer>().material =
                             other.transform.GetChild(0).GetComponent<MeshRenderer>().material;
                     }
-                    b.transform.localPosition = particlePos;
+                    particlesForBlock.transform.localPosition = particlePos;
                 }
             }
             if (other.tag == "coin") {

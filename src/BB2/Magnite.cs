@@ -39,7 +39,6 @@ namespace BB2 {
             }
             transform.localScale = rangeNormal;
             ps.SetActive(false);
-            return;
         }
         IEnumerator feverSystem() {
             fever.SetActive(true);
@@ -85,14 +84,14 @@ namespace BB2 {
                 else {
                     rb = rbDictionary[other.gameObject];
                 }
-                Vector3 cent = transform.position;
+                Vector3 center = transform.position;
                 // The pull point sits 0.5 units below the centre, drawing objects down into the
                 // hole.
-                cent.y = transform.position.y - 0.5f;
-                Vector3 direction = cent - other.transform.position;
+                center.y = transform.position.y - 0.5f;
+                Vector3 direction = center - other.transform.position;
                 // Dividing by the distance gives a unit vector, so the force does not grow with
                 // distance.
-                direction = direction / (cent - other.transform.position).magnitude;
+                direction = direction / (center - other.transform.position).magnitude;
                 if(other.tag == "Bomb") {
                     rb.AddForce(direction * 5,ForceMode.Force);
                 }

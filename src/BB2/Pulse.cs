@@ -6,21 +6,21 @@ namespace BB2 {
     /// picked by mesh name.
     /// </summary>
     public class Pulse : MonoBehaviour {
-        private UnityEngine.Vector3 startPos;
-        private UnityEngine.Vector3 vectorOne;
+        private Vector3 startPos;
+        private Vector3 vectorOne;
 
-        private UnityEngine.Vector3 scale;
+        private Vector3 scale;
 
-        private UnityEngine.Vector3 scaleOfMesh;
-        public UnityEngine.GameObject bigSphere;
+        private Vector3 scaleOfMesh;
+        public GameObject bigSphere;
         public GameObject bigSphereGo;
         public GameObject transparentGo;
         public GameObject transparent;
-        private UnityEngine.Mesh meshOfParent;
+        private Mesh meshOfParent;
         private bool ping;
         private float radius;
-        private UnityEngine.Vector3 radiusVector;
-        private UnityEngine.Vector3 scaleOfPulse;
+        private Vector3 radiusVector;
+        private Vector3 scaleOfPulse;
         private float min;
         private MeshRenderer mr;
         private Material mat;
@@ -37,32 +37,32 @@ namespace BB2 {
                 // until scaled.
                 bigSphereGo.transform.localScale = Vector3.zero;
             }
-            string name = null;
+            string meshName = null;
             if (gameObject.tag != "power") {
                 // Reading MeshFilter.mesh gives an instanced copy whose name ends in " Instance",
                 // which is why every comparison below includes that suffix.
-                name = GetComponent<MeshFilter>().mesh.name;
+                meshName = GetComponent<MeshFilter>().mesh.name;
             }
             else
             {
-                name = transform.GetChild(0).GetComponent<MeshFilter>().mesh.name;
+                meshName = transform.GetChild(0).GetComponent<MeshFilter>().mesh.name;
             }
-            if (name == "Объект_Куб Instance") {
+            if (meshName == "Объект_Куб Instance") {
                 scaleOfMesh = vectorOne*1.55f;
                 min = 1.5f;
                 mat = Admins.ads.bombTransparent;
             }
-            else if (name == "1 Instance") {
+            else if (meshName == "1 Instance") {
                 min = 1.2f;
                 scaleOfMesh = vectorOne * 1.54f;
                 mat = Admins.ads.bombTransparent;
             }
-            else if (name == "Объект_Пирамида Instance") {
+            else if (meshName == "Объект_Пирамида Instance") {
                 min = 3;
                 scaleOfMesh = vectorOne * 1.8f;
                 mat = Admins.ads.bombTransparent;
             }
-            else if (name == "Lightning Instance") {
+            else if (meshName == "Lightning Instance") {
                 min = 3;
                 scaleOfMesh = vectorOne * 1.5f;
                 Debug.Log("Detonator");
