@@ -22,7 +22,7 @@ public class BlockSpawner : MonoBehaviour {
             timeBlocksSpawn = PlayerPrefs.GetFloat("time");
         }
         // The bomb interval is 2.9 times the block interval: 0.5 s gives 1.45 s.
-        timeBombSpawn = timeBlocksSpawn + ((float)(timeBlocksSpawn * 1.9f));
+        timeBombSpawn = timeBlocksSpawn + timeBlocksSpawn * 1.9f;
         StartCoroutine(spawnBlocks());
         StartCoroutine(spawnBombs());
         size = cube.transform.localScale;
@@ -38,7 +38,7 @@ public class BlockSpawner : MonoBehaviour {
             rndPos.x = Random.Range(-4, 4);
             rndPos.z = Random.Range(-9, 3);
             rndPos.y = 15;
-            GameObject newCube = Instantiate(cube) as GameObject;
+            GameObject newCube = Instantiate(cube);
             newCube.transform.position = rndPos;
             newCube.GetComponent<Rigidbody>().AddTorque(Random.Range(-200, 200), Random.Range(-200, 200), Random.Range(-200, 200), ForceMode.Impulse);
 
@@ -58,12 +58,12 @@ public class BlockSpawner : MonoBehaviour {
             // The red zone marks the landing spot for 2 s, and the bomb drops 1 s after it
             // appears.
             yield return new WaitForSeconds(timeBombSpawn);
-            GameObject newRedZone = Instantiate(redZone, parForAll) as GameObject;
+            GameObject newRedZone = Instantiate(redZone, parForAll);
             newRedZone.transform.position = new Vector3(pos.x, 0.1f, pos.z);
             Destroy(newRedZone,2);
             yield return new WaitForSeconds(1);
-          GameObject newBomb = Instantiate(bomb) as GameObject;
-          newBomb.transform.position = pos;
+            GameObject newBomb = Instantiate(bomb);
+            newBomb.transform.position = pos;
         }
     }
 

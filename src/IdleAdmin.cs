@@ -43,7 +43,7 @@ public class IdleAdmin : MonoBehaviour
 
     int currentBlocks;
 
-    public int CurrnetBlocks
+    public int CurrentBlocks
     {
         get => currentBlocks;
         set
@@ -135,9 +135,9 @@ public class IdleAdmin : MonoBehaviour
     {
         // Price is read as float so the 1.8x growth can be computed; the cast back to int
         // truncates, e.g. 10 becomes 18, then 32.
-        float p = PlayerPrefs.GetInt("priceHole");
-        money -= p;
-        PlayerPrefs.SetInt("priceHole", (int)(p * 1.8f));
+        float price = PlayerPrefs.GetInt("priceHole");
+        money -= price;
+        PlayerPrefs.SetInt("priceHole", (int)(price * 1.8f));
         // Capacity grows in the stored value only; maxBlocks picks it up after the next scene load
         // through Awake.
         PlayerPrefs.SetInt("max", PlayerPrefs.GetInt("max") + 7);
@@ -153,9 +153,9 @@ public class IdleAdmin : MonoBehaviour
 
     public void UpgradeTime()
     {
-        float p = PlayerPrefs.GetInt("priceTime");
-        money -= p;
-        PlayerPrefs.SetInt("priceTime", (int)(p * 1.8f));
+        float price = PlayerPrefs.GetInt("priceTime");
+        money -= price;
+        PlayerPrefs.SetInt("priceTime", (int)(price * 1.8f));
 
         // Caps the speed upgrade: the time value stops shrinking once it is 1 or lower, while the
         // price still rises.

@@ -36,9 +36,9 @@ public class IdleBoom : MonoBehaviour
         // over the two second fuse without exact arrival.
         if (detonate)
         {
-            bomb.material.SetColor("_ColorMain", Color.Lerp(bomb.material.GetColor("_ColorMain"), (Color.red), Time.deltaTime));
-            bomb.material.SetColor("_MidColor", Color.Lerp(bomb.material.GetColor("_MidColor"), (Color.red), Time.deltaTime));
-            bomb.material.SetColor("_SpecColor", Color.Lerp(bomb.material.GetColor("_SpecColor"), (Color.red), Time.deltaTime));
+            bomb.material.SetColor("_ColorMain", Color.Lerp(bomb.material.GetColor("_ColorMain"), Color.red, Time.deltaTime));
+            bomb.material.SetColor("_MidColor", Color.Lerp(bomb.material.GetColor("_MidColor"), Color.red, Time.deltaTime));
+            bomb.material.SetColor("_SpecColor", Color.Lerp(bomb.material.GetColor("_SpecColor"), Color.red, Time.deltaTime));
         }
     }
 

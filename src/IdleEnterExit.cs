@@ -36,7 +36,7 @@ public class IdleEnterExit : MonoBehaviour
             item.tag = "Player";
             item.GetComponent<Rigidbody>().AddForce(force, ForceMode.Impulse);
          }
-        IdleAdmin.instance.CurrnetBlocks = 0;
+        IdleAdmin.instance.CurrentBlocks = 0;
 
         objs.Clear();
         corBomb = null;
@@ -56,10 +56,10 @@ public class IdleEnterExit : MonoBehaviour
             {
                 Destroy(objs[0]);
                 objs.RemoveAt(0);
-                IdleAdmin.instance.CurrnetBlocks--;
+                IdleAdmin.instance.CurrentBlocks--;
             }
             // The setter applies the full and goal checks on every change.
-            IdleAdmin.instance.CurrnetBlocks++;
+            IdleAdmin.instance.CurrentBlocks++;
 
             if (part.tag == "Player")
             {
@@ -80,7 +80,7 @@ public class IdleEnterExit : MonoBehaviour
             }
             // Only a held object counts out; those thrown out by HoleBang were counted out there.
             if (objs.Remove(part))
-                IdleAdmin.instance.CurrnetBlocks--;
+                IdleAdmin.instance.CurrentBlocks--;
             part.layer = LayerOnExit;
         }
     }

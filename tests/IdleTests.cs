@@ -74,13 +74,13 @@ public class IdleTests
     public void ReachingTheGoalPassesAndFillingTheHoleFails()
     {
         Load();
-        Admin.CurrnetBlocks = 10;
+        Admin.CurrentBlocks = 10;
         Assert.True(Admin.levelPassed.activeSelf && Admin.upgrade.activeSelf && Admin.stopGame);
         Load(("max", 15));
         Admin.maxBlocks = 5;
-        Admin.CurrnetBlocks = 5;
+        Admin.CurrentBlocks = 5;
         Assert.True(Admin.levelFailed.activeSelf && !Admin.levelPassed.activeSelf && Admin.stopGame);
-        Admin.CurrnetBlocks = -3;
+        Admin.CurrentBlocks = -3;
         Assert.Equal(0f, Admin.progressBar.fillAmount);
     }
 
