@@ -39,7 +39,7 @@ public class AdsManager : MonoBehaviour, IPurchaseDelegate
     public List<GameObject> buttonNoADS;
     static float time;
     string hole;
-    int holeShapeId;
+    int cashId;
     public static event Action<float> MyBannerDisplayedCallback;
 
 
@@ -217,15 +217,15 @@ public class AdsManager : MonoBehaviour, IPurchaseDelegate
     {
         isPurch = false;
         hole = productIDHoles[id];
-        // holeShapeId is 1-based, so index 0 becomes shape 1 for SetHoleShapes.
-        holeShapeId = id + 1;
+        // cashId is 1-based, so index 0 becomes shape 1 for SetHoleShapes.
+        cashId = id + 1;
         VoodooSauce.Purchase(hole);
     }
 
     public void BuyAllHoles()
     {
         isPurch = false;
-        // hole and holeShapeId stay set from the last purchase; a reply for a different product does
+        // hole and cashId stay set from the last purchase; a reply for a different product does
         // not match the hole branch.
         VoodooSauce.Purchase("com.lantavik.blocksbuster.allholes");
     }
@@ -295,7 +295,7 @@ public class AdsManager : MonoBehaviour, IPurchaseDelegate
                 {
                     PlayerPrefs.SetInt(hole, 1);
                     ShopSystem h = FindObjectOfType<ShopSystem>();
-                    h.SetHoleShapes(holeShapeId);
+                    h.SetHoleShapes(cashId);
                     h.ChekShapes();
                     isPurch = true;
                 }
