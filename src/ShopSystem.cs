@@ -196,6 +196,8 @@ public class ShopSystem : MonoBehaviour
 
     public void BuyHole(int id)
     {
+        Control control = FindObjectOfType<Control>();
+
         // Slot 6 maps to stored id 8 before checking ownership; the purchase call receives the id
         // minus one.
         if (id == 6) id = 8;
